@@ -204,7 +204,7 @@ namespace DataAccessServices
         /// retry once without catching again. Other errors go to ParseSQLError, which either
         /// returns true, so the loop runs the query again, or throws.
         /// </summary>
-        public bool DARetrieve(string strQuery, out string[][] table)
+        public bool DARetrieve(string strQuery, out string[][] table, IDictionary<string, object> parameters = null)
         {
             bool result = false;
             bool flgCheck = false;
@@ -212,7 +212,7 @@ namespace DataAccessServices
             {
                 try
                 {
-                    result = _dataProvider.DARetrieve(strQuery, out table);
+                    result = _dataProvider.DARetrieve(strQuery, out table, parameters);
                     flgCheck = true;
                 }
                 catch (System.Data.SqlClient.SqlException ex)
@@ -221,7 +221,7 @@ namespace DataAccessServices
                     if (ex.Number == 10054 || ex.Number == 233)
                     {
                         ReStartDB();
-                        result = _dataProvider.DARetrieve(strQuery, out table);
+                        result = _dataProvider.DARetrieve(strQuery, out table, parameters);
                         flgCheck = true;
                     }
                     else
@@ -277,7 +277,7 @@ namespace DataAccessServices
         /// <summary>
         /// Same retry rules as DARetrieve, applied to a non-query command.
         /// </summary>
-        public bool DAQuery(string strQuery)
+        public bool DAQuery(string strQuery, IDictionary<string, object> parameters = null)
         {
             bool result = false;
             bool flgCheck = false;
@@ -285,7 +285,7 @@ namespace DataAccessServices
             {
                 try
                 {
-                    result = _dataProvider.DAQuery(strQuery);
+                    result = _dataProvider.DAQuery(strQuery, parameters);
                     flgCheck = true;
                 }
                 catch (System.Data.SqlClient.SqlException ex)
@@ -293,7 +293,7 @@ namespace DataAccessServices
                     if (ex.Number == 10054 || ex.Number == 233)
                     {
                         ReStartDB();
-                        result = _dataProvider.DAQuery(strQuery);
+                        result = _dataProvider.DAQuery(strQuery, parameters);
                         flgCheck = true;
                     }
                     else
@@ -374,9 +374,9 @@ namespace DataAccessServices
             _dataProvider.RollbackTrans();
         }
 
-        public void ExecuteQuery(string strSQL, out DataSet Result)
+        public void ExecuteQuery(string strSQL, out DataSet Result, IDictionary<string, object> parameters = null)
         {
-           _dataProvider.ExcuteQuery(strSQL, out Result);
+           _dataProvider.ExcuteQuery(strSQL, out Result, parameters);
         }
     }
 }

@@ -174,7 +174,7 @@ namespace TVAMS.Security
                List<string> codeGroups=new List<string>();
                if (grs.Count > 0)
                {
-                 for (int i = 1; i < grs.Count; i++)
+                 for (int i = 0; i < grs.Count; i++)
                   {
                      if (grs[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
                     {
@@ -190,18 +190,18 @@ namespace TVAMS.Security
  
                IList<GroupDTO> grs1 = Group.GetGroupsByUser(UserID);
                if (grs1.Count > 0) 
-                    for (int i = 1; i < grs1.Count; i++)
+                    for (int i = 0; i < grs1.Count; i++)
                   {
                       if (grs1[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
                       {
-                        for (int j = 1; j < codeGroups.Count; j++)
+                        for (int j = 0; j < codeGroups.Count; j++)
                        {
                         if (codeGroups[j] == grs1[i].Code)
                         return true;
                        }
                       }   
                   }
-               for (int i = 1; i < grs1.Count; i++)
+               for (int i = 0; i < grs1.Count; i++)
                {
                        if (grs1[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
                       {

@@ -1,0 +1,6 @@
+-- What a first start needs: the Administrator account (its initial password is in the README).
+set search_path = dbo, public;
+
+insert into dbo.appuser (id, username, password, kind, validfromdate, validtodate)
+values ('00000000-0000-0000-0000-000000000001', 'Administrator', '6G94qKPK8LYNjnTllCqm2G3BUM08AzOK7yW30tfjrMc=', 2,
+        '2000-01-01', '9999-12-31');

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using TVAMS.Context;
+using TVAMS.PresentationServices.Forms.OtherFrms;
 using TVAMS.Security;
 
 namespace TVAMS.PresentationServices.Forms
@@ -20,6 +21,7 @@ namespace TVAMS.PresentationServices.Forms
             IsMdiContainer = true;
             menuStrip = new MenuStrip();
             ToolStripMenuItem system = new ToolStripMenuItem("Hệ thống");
+            system.DropDownItems.Add("Cấu hình", null, delegate { new ConfigurationFrm { MdiParent = this }.Show(); });
             system.DropDownItems.Add("Đăng xuất", null, new EventHandler(menuItem_Logout_Click));
             system.DropDownItems.Add("Thoát", null, delegate { Close(); });
             menuStrip.Items.Add(system);

@@ -1,0 +1,41 @@
+using System;
+using System.Globalization;
+
+namespace DataAccessServices
+{
+    /// <summary>
+    /// SQL literals for values that the DT classes place in their SQL text.
+    /// </summary>
+    public static class DBVar
+    {
+        public enum Type { DBGuid, DBString, DBInt16, DBInt, DBDateTime }
+
+        /// <summary>Whether an empty value may be written as NULL.</summary>
+        public enum DBNull { NotAble, Able }
+
+        /// <summary>
+        /// A string as N'…' with its quotes doubled, a GUID as '…', a number as digits, a date
+        /// (read with the current culture, as DateTime.ToString() wrote it) as 'yyyy-MM-ddTHH:mm:ss'.
+        /// An empty value is NULL where the column is Able and for every type but strings, which
+        /// give N''.
+        /// </summary>
+        public static string EscByVarType(string value, Type type, DBNull dbNull = DBNull.NotAble)
+        {
+            if (string.IsNullOrEmpty(value) && (dbNull == DBNull.Able || type != Type.DBString))
+                return "NULL";
+            switch (type)
+            {
+                case Type.DBGuid:
+                    return "'" + new Guid(value) + "'";
+                case Type.DBInt16:
+                    return short.Parse(value.Trim()).ToString(CultureInfo.InvariantCulture);
+                case Type.DBInt:
+                    return int.Parse(value.Trim()).ToString(CultureInfo.InvariantCulture);
+                case Type.DBDateTime:
+                    return "'" + DateTime.Parse(value, CultureInfo.CurrentCulture).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                default:
+                    return "N'" + (value ?? "").Replace("'", "''") + "'";
+            }
+        }
+    }
+}

@@ -4,3 +4,10 @@ set search_path = dbo, public;
 insert into dbo.appuser (id, username, password, kind, validfromdate, validtodate)
 values ('00000000-0000-0000-0000-000000000001', 'Administrator', '6G94qKPK8LYNjnTllCqm2G3BUM08AzOK7yW30tfjrMc=', 2,
         '2000-01-01', '9999-12-31');
+
+-- The secured resources the manage screens audit under (SecurityManager.Audit); code = name.
+insert into dbo.resource (id, code, name) values
+  ('00000000-0000-0000-0001-000000000001', 'ContractType', 'ContractType'),
+  ('00000000-0000-0000-0001-000000000002', 'DaySession', 'DaySession'),
+  ('00000000-0000-0000-0001-000000000003', 'Promotion', 'Promotion'),
+  ('00000000-0000-0000-0001-000000000004', 'Slot', 'Slot');

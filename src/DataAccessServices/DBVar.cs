@@ -4,11 +4,12 @@ using System.Globalization;
 namespace DataAccessServices
 {
     /// <summary>
-    /// SQL literals for values that the DT classes place in their SQL text.
+    /// SQL literals for values that the DT classes place in their SQL text, and the typed values of
+    /// the @parameters that the newer DT classes pass instead.
     /// </summary>
     public static class DBVar
     {
-        public enum Type { DBGuid, DBString, DBInt16, DBInt, DBDateTime }
+        public enum Type { DBGuid, DBString, DBInt16, DBInt, DBDateTime, DBDecimal }
 
         /// <summary>Whether an empty value may be written as NULL.</summary>
         public enum DBNull { NotAble, Able }
@@ -31,10 +32,37 @@ namespace DataAccessServices
                     return short.Parse(value.Trim()).ToString(CultureInfo.InvariantCulture);
                 case Type.DBInt:
                     return int.Parse(value.Trim()).ToString(CultureInfo.InvariantCulture);
+                case Type.DBDecimal:
+                    return decimal.Parse(value.Trim(), CultureInfo.CurrentCulture).ToString(CultureInfo.InvariantCulture);
                 case Type.DBDateTime:
                     return "'" + DateTime.Parse(value, CultureInfo.CurrentCulture).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 default:
                     return "N'" + (value ?? "").Replace("'", "''") + "'";
+            }
+        }
+
+        /// <summary>
+        /// The typed value of an @parameter for what EscByVarType would write as a literal: a Guid, a
+        /// number or a date (read with the current culture) or the string; DBNull where it gives NULL.
+        /// </summary>
+        public static object ToParam(string value, Type type, DBNull dbNull = DBNull.NotAble)
+        {
+            if (string.IsNullOrEmpty(value) && (dbNull == DBNull.Able || type != Type.DBString))
+                return System.DBNull.Value;
+            switch (type)
+            {
+                case Type.DBGuid:
+                    return new Guid(value);
+                case Type.DBInt16:
+                    return short.Parse(value.Trim());
+                case Type.DBInt:
+                    return int.Parse(value.Trim());
+                case Type.DBDecimal:
+                    return decimal.Parse(value.Trim(), CultureInfo.CurrentCulture);
+                case Type.DBDateTime:
+                    return DateTime.Parse(value, CultureInfo.CurrentCulture);
+                default:
+                    return value ?? "";
             }
         }
     }

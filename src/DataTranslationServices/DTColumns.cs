@@ -13,7 +13,13 @@ namespace TVAMS.DataTranslationServices
 
     public enum ContractTypeColumns { ID, Code, Name, ContractSectionID, Description, All }
 
+    public enum DaySessionColumns { ID, Code, Name, StartTime, EndTime, Description, All }
+
     public enum PriceColumns { ID, Code, Name, Status, Description, All }
 
+    public enum PromotionColumns { ID, Code, Name, Discount, PriorityDiscount, StartDate, EndDate, Description, All }
+
     public enum ProductCategoryColumns { ID, Code, Name, Desciption, All }
+
+    public enum SlotColumns { ID, SubBlockID, WeekDay, StartDate, EndDate, PriceID, ProgramID, PriorityPolicyID, All }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using DataAccessServices;
 using TVAMS.DataTranslationServices.DataTranslationObjects;
 
@@ -8,17 +9,34 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
 {
     public static class Contract
     {
+        private const string SELECT = "SELECT ID, Code, CustomerID, EmployeeID FROM Contract";
+
         /// <summary>
         /// The contract of that ID, or null.
         /// </summary>
         public static ContractDTO GetContractByID(Guid id)
         {
             DataSet ds;
-            DBAccess.CreateInstance().ExecuteQuery("SELECT ID, Code, CustomerID, EmployeeID FROM Contract WHERE ID = @ID",
+            DBAccess.CreateInstance().ExecuteQuery(SELECT + " WHERE ID = @ID",
                 out ds, new Dictionary<string, object> { { "@ID", id } });
             if (ds.Tables[0].Rows.Count == 0)
                 return null;
-            DataRow row = ds.Tables[0].Rows[0];
+            return FromRow(ds.Tables[0].Rows[0]);
+        }
+
+        /// <summary>
+        /// The customer's contracts, ordered by code.
+        /// </summary>
+        public static IList<ContractDTO> GetContractByCus(Guid customerID)
+        {
+            DataSet ds;
+            DBAccess.CreateInstance().ExecuteQuery(SELECT + " WHERE CustomerID = @CustomerID ORDER BY Code",
+                out ds, new Dictionary<string, object> { { "@CustomerID", customerID } });
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).ToList();
+        }
+
+        private static ContractDTO FromRow(DataRow row)
+        {
             return new ContractDTO
             {
                 ID = (Guid)row["ID"],

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using TVAMS.BusinessServices.UCController;
 using TVAMS.Context;
 using TVAMS.PresentationServices.Forms.OtherFrms;
 using TVAMS.Security;
@@ -21,12 +22,24 @@ namespace TVAMS.PresentationServices.Forms
             IsMdiContainer = true;
             menuStrip = new MenuStrip();
             ToolStripMenuItem system = new ToolStripMenuItem("Hệ thống");
-            system.DropDownItems.Add("Cấu hình", null, delegate { new ConfigurationFrm { MdiParent = this }.Show(); });
+            system.DropDownItems.Add("Cấu hình", null, delegate { Open(new ConfigurationFrm()); });
             system.DropDownItems.Add("Đăng xuất", null, new EventHandler(menuItem_Logout_Click));
             system.DropDownItems.Add("Thoát", null, delegate { Close(); });
             menuStrip.Items.Add(system);
+            ToolStripMenuItem lists = new ToolStripMenuItem("Danh mục");
+            lists.DropDownItems.Add("Loại hợp đồng", null, delegate { Open(new ManageInfoFrm(new UCManageContractTypeCtrl(), "Loại hợp đồng")); });
+            lists.DropDownItems.Add("Buổi phát sóng", null, delegate { Open(new ManageInfoFrm(new UCManageDaySessionCtrl(), "Buổi phát sóng")); });
+            lists.DropDownItems.Add("Khuyến mãi", null, delegate { Open(new ManageInfoFrm(new UCManagePromotionCtrl(), "Khuyến mãi")); });
+            lists.DropDownItems.Add("Slot", null, delegate { Open(new ManageInfoFrm(new UCManageSlotCtrl(), "Slot")); });
+            menuStrip.Items.Add(lists);
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
+        }
+
+        private void Open(Form form)
+        {
+            form.MdiParent = this;
+            form.Show();
         }
 
         /// <summary>True when the window closed through Đăng xuất, so the login window comes back.</summary>

@@ -10,4 +10,5 @@ insert into dbo.resource (id, code, name) values
   ('00000000-0000-0000-0001-000000000001', 'ContractType', 'ContractType'),
   ('00000000-0000-0000-0001-000000000002', 'DaySession', 'DaySession'),
   ('00000000-0000-0000-0001-000000000003', 'Promotion', 'Promotion'),
-  ('00000000-0000-0000-0001-000000000004', 'Slot', 'Slot');
+  ('00000000-0000-0000-0001-000000000004', 'Slot', 'Slot'),
+  ('00000000-0000-0000-0001-000000000005', 'BookScheduler', 'BookScheduler');

@@ -4,6 +4,15 @@ namespace TVAMS.UTIL
 {
     public static class DateTimeUtil
     {
+        /// <summary>The date that time-of-day values (block and schedule times) are kept on.</summary>
+        public static DateTime FixedDate = new DateTime(1900, 1, 1);
+
+        /// <summary>The last day of the date's month.</summary>
+        public static DateTime GetLastDateOfMonth(this DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
+        }
+
         /// <summary>
         /// True when value lies between from and to, both ends included; with dateOnly the times
         /// of day are left out of the comparison.

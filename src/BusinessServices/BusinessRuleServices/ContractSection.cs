@@ -21,6 +21,15 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
         }
 
         /// <summary>
+        /// The contract section of that code, or null.
+        /// </summary>
+        public static ContractSectionDTO GetContractSectionByCode(string code)
+        {
+            IList<ContractSectionDTO> sections = GetList(SELECT + " WHERE cs.Code = @ID", code);
+            return sections.Count == 0 ? null : sections[0];
+        }
+
+        /// <summary>
         /// The sections of the contract, ordered by code.
         /// </summary>
         public static IList<ContractSectionDTO> GetContractSectionByContractID(Guid contractID)
@@ -37,7 +46,7 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
                 " WHERE ps.PromotionID = @ID ORDER BY cs.Code", promotionID);
         }
 
-        private static IList<ContractSectionDTO> GetList(string sql, Guid id)
+        private static IList<ContractSectionDTO> GetList(string sql, object id)
         {
             DataSet ds;
             DBAccess.CreateInstance().ExecuteQuery(sql, out ds, new Dictionary<string, object> { { "@ID", id } });

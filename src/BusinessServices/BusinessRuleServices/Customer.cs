@@ -31,6 +31,19 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).ToList();
         }
 
+        /// <summary>
+        /// The customer who signed the contract of that code, or null.
+        /// </summary>
+        public static CustomerDTO GetCustomerByContractCode(string contractCode)
+        {
+            DataSet ds;
+            DBAccess.CreateInstance().ExecuteQuery(
+                "SELECT c.ID, c.CustomerGroupID, c.Code, c.Name, c.Phone, c.PrintedName, c.TaxCode, c.Fax, c.Description," +
+                " c.Address, c.ERPCode, c.Status, c.Kind FROM Customer c JOIN Contract ct ON ct.CustomerID = c.ID WHERE ct.Code = @Code",
+                out ds, new Dictionary<string, object> { { "@Code", contractCode } });
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).FirstOrDefault();
+        }
+
         private static CustomerDTO FromRow(DataRow row)
         {
             return new CustomerDTO

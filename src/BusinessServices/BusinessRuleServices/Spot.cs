@@ -32,6 +32,14 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
         }
 
         /// <summary>
+        /// The letter of a position: PosA gives 'A', PosB 'B' …; None gives ' '.
+        /// </summary>
+        public static char PostionToChar(SpotPos pos)
+        {
+            return pos == SpotPos.None ? ' ' : (char)('A' + (pos - SpotPos.PosA));
+        }
+
+        /// <summary>
         /// Writes the spot's slot and book date; false when there is no such spot. The slot
         /// controller passes false for the flag, which nothing here reads.
         /// </summary>

@@ -37,6 +37,14 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             return GetList(SELECT + " JOIN Block b ON b.ID = sb.BlockID ORDER BY b.Code, sb.[Order]", null);
         }
 
+        /// <summary>
+        /// The sub-block (CUT) of that name, or null.
+        /// </summary>
+        public static SubBlockDTO GetSubBlockByName(string name)
+        {
+            return GetList(SELECT + " WHERE sb.Name = @Name", new Dictionary<string, object> { { "@Name", name } }).FirstOrDefault();
+        }
+
         private static IList<SubBlockDTO> GetList(string sql, Dictionary<string, object> parameters)
         {
             DataSet ds;

@@ -48,8 +48,8 @@ namespace TVAMS.BusinessServices.UCController
             ok = true;
             try
             {
-                // The thread culture is set to en-US before opening, and the month parsing further
-                // down reads dates with this culture.
+                // The thread culture is set to en-US before opening; the sheet's month further down
+                // is read day first ("01/MM/yyyy") whatever the culture.
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                 // The workbook is opened read-only, so the sheet itself is never changed by the
                 // import.
@@ -117,7 +117,7 @@ namespace TVAMS.BusinessServices.UCController
 
                         monthAndYear = programName;
                         formatDayAndMonth = "01/" + monthAndYear;
-                        DateTime dateTime = DateTime.Parse(formatDayAndMonth, CultureInfo.CurrentCulture);
+                        DateTime dateTime = DateTime.ParseExact(formatDayAndMonth, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                         formatDayAndMonth = string.Format("{0:dd/MM/yyyy}", dateTime);
                         // month_count is 28 to 31 and decides both the last data column and how
                         // many day cells are read per row.

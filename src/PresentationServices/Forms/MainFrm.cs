@@ -32,6 +32,11 @@ namespace TVAMS.PresentationServices.Forms
             lists.DropDownItems.Add("Khuyến mãi", null, delegate { Open(new ManageInfoFrm(new UCManagePromotionCtrl(), "Khuyến mãi")); });
             lists.DropDownItems.Add("Slot", null, delegate { Open(new ManageInfoFrm(new UCManageSlotCtrl(), "Slot")); });
             menuStrip.Items.Add(lists);
+            ToolStripMenuItem schedules = new ToolStripMenuItem("Lịch");
+            schedules.DropDownItems.Add("Nhập lịch book từ Excel", null, new EventHandler(menuItem_ImportBook_Click));
+            schedules.DropDownItems.Add("Lịch phát sóng ngày", null, delegate { Open(new BroadcastScheduleFrm(false)); });
+            schedules.DropDownItems.Add("Lịch phát sóng tháng", null, delegate { Open(new BroadcastScheduleFrm(true)); });
+            menuStrip.Items.Add(schedules);
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
         }
@@ -40,6 +45,22 @@ namespace TVAMS.PresentationServices.Forms
         {
             form.MdiParent = this;
             form.Show();
+        }
+
+        private void menuItem_ImportBook_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog { Filter = "Excel (*.xls;*.xlsx)|*.xls;*.xlsx", Title = "Nhập lịch book từ Excel" })
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                string msg = "";
+                new UCImportBookCtrl().Import(dialog.FileName, ref msg);
+                using (Form report = new Form { Text = "Nhập lịch book", ClientSize = new System.Drawing.Size(640, 420) })
+                {
+                    report.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = msg });
+                    report.ShowDialog(this);
+                }
+            }
         }
 
         /// <summary>True when the window closed through Đăng xuất, so the login window comes back.</summary>

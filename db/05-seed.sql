@@ -11,4 +11,6 @@ insert into dbo.resource (id, code, name) values
   ('00000000-0000-0000-0001-000000000002', 'DaySession', 'DaySession'),
   ('00000000-0000-0000-0001-000000000003', 'Promotion', 'Promotion'),
   ('00000000-0000-0000-0001-000000000004', 'Slot', 'Slot'),
-  ('00000000-0000-0000-0001-000000000005', 'BookScheduler', 'BookScheduler');
+  ('00000000-0000-0000-0001-000000000005', 'BookScheduler', 'BookScheduler'),
+  ('00000000-0000-0000-0001-000000000006', 'Customer', 'Customer'),
+  ('00000000-0000-0000-0001-000000000007', 'Quota', 'Quota');

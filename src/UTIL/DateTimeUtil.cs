@@ -7,6 +7,12 @@ namespace TVAMS.UTIL
         /// <summary>The date that time-of-day values (block and schedule times) are kept on.</summary>
         public static DateTime FixedDate = new DateTime(1900, 1, 1);
 
+        /// <summary>The first day of the date's month.</summary>
+        public static DateTime GetFirstDateOfMonth(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, 1);
+        }
+
         /// <summary>The last day of the date's month.</summary>
         public static DateTime GetLastDateOfMonth(this DateTime date)
         {

@@ -10,14 +10,30 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
     /// <summary>Time blocks of the broadcast day.</summary>
     public static class Block
     {
+        private const string SELECT = "SELECT ID, Code, Name, StartTime, EndTime FROM Block";
+
         /// <summary>
         /// The block of that ID, or null.
         /// </summary>
         public static BlockDTO GetBlockByID(Guid id)
         {
+            return Get(SELECT + " WHERE ID = @ID", new Dictionary<string, object> { { "@ID", id } });
+        }
+
+        /// <summary>
+        /// The block of that code (case-insensitive), or null.
+        /// </summary>
+        public static BlockDTO GetBlockByCode(string code)
+        {
+            if (string.IsNullOrEmpty(code))
+                return null;
+            return Get(SELECT + " WHERE Code = @Code", new Dictionary<string, object> { { "@Code", code } });
+        }
+
+        private static BlockDTO Get(string sql, IDictionary<string, object> parameters)
+        {
             DataSet ds;
-            DBAccess.CreateInstance().ExecuteQuery("SELECT ID, Code, Name, StartTime, EndTime FROM Block WHERE ID = @ID",
-                out ds, new Dictionary<string, object> { { "@ID", id } });
+            DBAccess.CreateInstance().ExecuteQuery(sql, out ds, parameters);
             if (ds.Tables[0].Rows.Count == 0)
                 return null;
             DataRow row = ds.Tables[0].Rows[0];

@@ -12,5 +12,7 @@ namespace TVAMS.DataTranslationServices.DataTranslationObjects
         public string AccessedObject { get; set; }
         public string Description { get; set; }
         public short Action { get; set; }
+        /// <summary>The user's name; filled by Audit.Search only.</summary>
+        public string UserName { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using TVAMS.BusinessServices.UCController;
 using TVAMS.Context;
+using TVAMS.PresentationServices.Forms.ListFrms;
 using TVAMS.PresentationServices.Forms.OtherFrms;
 using TVAMS.Security;
 
@@ -23,6 +24,7 @@ namespace TVAMS.PresentationServices.Forms
             menuStrip = new MenuStrip();
             ToolStripMenuItem system = new ToolStripMenuItem("Hệ thống");
             system.DropDownItems.Add("Cấu hình", null, delegate { Open(new ConfigurationFrm()); });
+            system.DropDownItems.Add("Nhật ký", null, delegate { Open(new AuditListFrm()); });
             system.DropDownItems.Add("Đăng xuất", null, new EventHandler(menuItem_Logout_Click));
             system.DropDownItems.Add("Thoát", null, delegate { Close(); });
             menuStrip.Items.Add(system);
@@ -31,6 +33,8 @@ namespace TVAMS.PresentationServices.Forms
             lists.DropDownItems.Add("Buổi phát sóng", null, delegate { Open(new ManageInfoFrm(new UCManageDaySessionCtrl(), "Buổi phát sóng")); });
             lists.DropDownItems.Add("Khuyến mãi", null, delegate { Open(new ManageInfoFrm(new UCManagePromotionCtrl(), "Khuyến mãi")); });
             lists.DropDownItems.Add("Slot", null, delegate { Open(new ManageInfoFrm(new UCManageSlotCtrl(), "Slot")); });
+            lists.DropDownItems.Add("Khách hàng", null, delegate { Open(new CustomerListFrm()); });
+            lists.DropDownItems.Add("Quota", null, delegate { Open(new QuotaListFrm()); });
             menuStrip.Items.Add(lists);
             ToolStripMenuItem schedules = new ToolStripMenuItem("Lịch");
             schedules.DropDownItems.Add("Nhập lịch book từ Excel", null, new EventHandler(menuItem_ImportBook_Click));

@@ -5,9 +5,9 @@
 -- D5: every object lives in schema dbo; dbo. and [dbo]. prefixes then resolve as they are.
 create schema if not exists dbo authorization current_user;
 do $$ begin
-  execute format('alter database %I set search_path = dbo, public', current_database());
+  execute format('alter database %I set search_path = dbo, pg_catalog, public', current_database());
 end $$;
-set search_path = dbo, public;
+set search_path = dbo, pg_catalog, public;
 
 -- D7: string concatenation with +. Resolves for text, varchar, citext and unknown literals;
 -- numeric + is untouched. NULL + 'x' is NULL, as in T-SQL.
@@ -130,3 +130,16 @@ create schema if not exists master authorization current_user;
 create or replace view master.spt_values as
   select null::varchar(35) as name, g as number, 'P'::char(3) as type
   from generate_series(0, 2047) as g;
+
+-- Numeric division: T-SQL bounds the scale of a quotient (decimal(38, s)), PostgreSQL lets it
+-- grow until a result no longer fits in System.Decimal. Found before pg_catalog's operator, as
+-- dbo comes first in the search_path; integer division is untouched.
+create or replace function dbo.tsql_divide(numeric, numeric) returns numeric
+  language sql immutable strict as 'select round(pg_catalog.numeric_div($1, $2), 12)';
+do $$ begin
+  if not exists (select 1 from pg_operator o join pg_namespace n on n.oid = o.oprnamespace
+                 where n.nspname = 'dbo' and o.oprname = '/'
+                   and o.oprleft = 'numeric'::regtype and o.oprright = 'numeric'::regtype) then
+    create operator dbo./ (leftarg = numeric, rightarg = numeric, function = dbo.tsql_divide);
+  end if;
+end $$;

@@ -178,7 +178,7 @@ select
   bn.enddate               as bn_enddate,
   bn.starttime             as bn_starttime,
   bn.endtime               as bn_endtime,
-  bn.starttime             as bn_broadcasttime,
+  to_char(bn.starttime, 'HH24:MI:SS')::citext as bn_broadcasttime,  -- text: the reports rewrite it as "HH:mm:ss"
   sb.id                    as sb_id,
   sb.code                  as sb_code,
   sb.name                  as sb_name,

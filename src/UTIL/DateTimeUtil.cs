@@ -13,6 +13,30 @@ namespace TVAMS.UTIL
             return new DateTime(date.Year, date.Month, 1);
         }
 
+        /// <summary>The earliest date the reports take (the first day of 1900).</summary>
+        public static DateTime MinDate = new DateTime(1900, 1, 1);
+
+        /// <summary>The grid's date format.</summary>
+        public static string VietnameseFormatString = "dd/MM/yyyy";
+
+        /// <summary>A date as SQL text takes it whatever the culture: yyyy-MM-ddTHH:mm:ss.</summary>
+        public static string StandardizeDateTime(DateTime date)
+        {
+            return date.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The first day of the quarter (1–4) of the year.</summary>
+        public static DateTime GetStartDateQuy(int quarter, int year)
+        {
+            return new DateTime(year, quarter * 3 - 2, 1);
+        }
+
+        /// <summary>The last day of the quarter (1–4) of the year.</summary>
+        public static DateTime GetEndDateQuy(int quarter, int year)
+        {
+            return GetStartDateQuy(quarter, year).AddMonths(3).AddDays(-1);
+        }
+
         /// <summary>The last day of the date's month.</summary>
         public static DateTime GetLastDateOfMonth(this DateTime date)
         {

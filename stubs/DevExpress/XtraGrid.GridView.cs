@@ -107,6 +107,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.Resize += (s, e) => grid.Footer.Invalidate();
             g.Binding.ListChanged += (s, e) => { _summaries = null; grid.Footer.Invalidate(); };
             grid.Footer.Paint += (s, e) => { if (_grid == grid) PaintFooter(e.Graphics); };
+            grid.Footer.MouseUp += (s, e) => { if (_grid == grid && e.Button == MouseButtons.Right) ShowFooterMenu(e.X); };
             DataSourceChanged();
         }
 
@@ -284,6 +285,37 @@ namespace DevExpress.XtraGrid.Views.Grid
             catch (FormatException) { text = value.ToString(); }
             _summaries[column] = text;
             return text;
+        }
+
+        /// <summary>
+        /// The footer's menu, as the vendor's grid has one: the total (Sum or Count) shown under
+        /// the column at x.
+        /// </summary>
+        private void ShowFooterMenu(int x)
+        {
+            BoundGrid grid = _grid.Grid;
+            int left = (grid.RowHeadersVisible ? grid.RowHeadersWidth : 0) - grid.HorizontalScrollingOffset;
+            foreach (DataGridViewColumn d in grid.VisibleColumns())
+            {
+                GridColumn column = d.Tag as GridColumn;
+                if (column != null && x >= left && x < left + d.Width)
+                {
+                    ContextMenuStrip menu = new ContextMenuStrip();
+                    foreach (SummaryItemType type in new[] { SummaryItemType.Sum, SummaryItemType.Count })
+                    {
+                        SummaryItemType chosen = type;
+                        menu.Items.Add(type.ToString(), null, delegate
+                        {
+                            column.SummaryItem.Assign(new GridSummaryItem(chosen, column.FieldName, "{0}"));
+                            _summaries = null;
+                            _grid.Footer.Invalidate();
+                        });
+                    }
+                    menu.Show(_grid.Footer, new Point(x, 0));
+                    return;
+                }
+                left += d.Width;
+            }
         }
 
         private void PaintFooter(Graphics g)

@@ -26,7 +26,7 @@ namespace SqlServerStandIn
             {
                 _connectionString = value ?? "";
                 var sql = new DbConnectionStringBuilder { ConnectionString = _connectionString };
-                var pg = new NpgsqlConnectionStringBuilder { SearchPath = "dbo,public" };
+                var pg = new NpgsqlConnectionStringBuilder { SearchPath = "dbo,pg_catalog,public" };
                 object v;
                 if (sql.TryGetValue("Data Source", out v))
                 {

@@ -13,7 +13,7 @@ namespace TVAMS.Tests.Booking
     /// product, a channel, and one CUT of a printed block with a slot for every weekday between
     /// from and to, priced 1,000,000 a spot with a 20% surcharge at position B.
     /// </summary>
-    class BookingData
+    public class BookingData
     {
         public string Customer = TestDb.NewCode("KH"), Contract = TestDb.NewCode("HD"), Section = TestDb.NewCode("DK"),
             Tape = TestDb.NewCode("BH"), Chanel = TestDb.NewCode("K"), Cut = TestDb.NewCode("CUT");

@@ -18,21 +18,6 @@ namespace TVAMS.Tests.PresentationServices
 {
     public class ListFrmTests
     {
-        /// <summary>Runs act on the next window of type T that opens (a modal one blocks the test).</summary>
-        private static void WhenShown<T>(Action<T> act) where T : Form
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                timer.Stop();
-                act(form);
-            };
-            timer.Start();
-        }
-
         private static void Click(Control parent, string name)
         {
             ((Button)parent.Controls.Find(name, true)[0]).PerformClick();
@@ -72,7 +57,7 @@ namespace TVAMS.Tests.PresentationServices
                 Assert.Equal(TVAMS.Context.TVAMSContext.GetCurrentUsername(), row.UserName);
 
                 object shown = null;
-                WhenShown<AuditFrm>(f => { shown = Detail(f); f.Close(); });
+                Ui.WhenShown<AuditFrm>(f => { shown = Detail(f); f.Close(); });
                 Focus(list, "ContractType");
                 Click(list, "button_Open");
                 Assert.Same(row, shown);
@@ -93,7 +78,7 @@ namespace TVAMS.Tests.PresentationServices
                 Assert.Equal("1-Còn giao dịch", customer.Status);
                 Assert.Equal("2-Chủ sản phẩm có ký HĐ", customer.Kind);
 
-                WhenShown<DetailFrm>(f =>
+                Ui.WhenShown<DetailFrm>(f =>
                 {
                     CustomerModel model = (CustomerModel)Detail(f);
                     model.Name = "Mới";
@@ -136,7 +121,7 @@ namespace TVAMS.Tests.PresentationServices
             using (QuotaListFrm list = new QuotaListFrm())
             {
                 list.Show();
-                WhenShown<DetailFrm>(f =>
+                Ui.WhenShown<DetailFrm>(f =>
                 {
                     QuotaModel model = (QuotaModel)Detail(f);
                     model.Code = code;
@@ -151,7 +136,7 @@ namespace TVAMS.Tests.PresentationServices
                 Assert.Equal(ObjectModel.ToCode(customer, "Khách"), quota.CustomerCode);
                 Assert.Equal(ObjectModel.ToCode(block, "Thời sự"), quota.BlockCode);
 
-                WhenShown<DetailFrm>(f => { ((QuotaModel)Detail(f)).GoldenSpot = 12; Click(f, "button_Save"); });
+                Ui.WhenShown<DetailFrm>(f => { ((QuotaModel)Detail(f)).GoldenSpot = 12; Click(f, "button_Save"); });
                 Focus(list, quota.Code);
                 Click(list, "button_Open");
                 Assert.Equal(12, Search<QuotaModel>(list, code).Single().GoldenSpot);
@@ -167,7 +152,7 @@ namespace TVAMS.Tests.PresentationServices
         private static string[] Pick(ButtonEditUserCtrl box, string code)
         {
             string[] listed = null;
-            WhenShown<ListObjectsFrm>(f =>
+            Ui.WhenShown<ListObjectsFrm>(f =>
             {
                 listed = ((Array)((GridControl)f.Controls.Find("gridControl1", true)[0]).DataSource).Cast<ObjectModel>().Select(m => m.GetCode()).ToArray();
                 Focus(f, code);

@@ -25,6 +25,17 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
         }
 
         /// <summary>
+        /// The contract of that code, or null.
+        /// </summary>
+        public static ContractDTO GetContractByCode(string code)
+        {
+            DataSet ds;
+            DBAccess.CreateInstance().ExecuteQuery(SELECT + " WHERE Code = @Code",
+                out ds, new Dictionary<string, object> { { "@Code", code } });
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).FirstOrDefault();
+        }
+
+        /// <summary>
         /// The customer's contracts, ordered by code.
         /// </summary>
         public static IList<ContractDTO> GetContractByCus(Guid customerID)

@@ -41,6 +41,10 @@ namespace TVAMS.PresentationServices.Forms
             schedules.DropDownItems.Add("Lịch phát sóng ngày", null, delegate { Open(new BroadcastScheduleFrm(false)); });
             schedules.DropDownItems.Add("Lịch phát sóng tháng", null, delegate { Open(new BroadcastScheduleFrm(true)); });
             menuStrip.Items.Add(schedules);
+            ToolStripMenuItem reports = new ToolStripMenuItem("Báo biểu");
+            reports.DropDownItems.Add("Báo biểu quảng cáo", null, delegate { ReportFilterFrm filter = new ReportFilterFrm { MdiParent = this }; filter.DisplayAdvertisingReports(); });
+            reports.DropDownItems.Add("Báo biểu kế toán", null, new EventHandler(menuItem_FinanceReports_Click));
+            menuStrip.Items.Add(reports);
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
         }
@@ -64,6 +68,18 @@ namespace TVAMS.PresentationServices.Forms
                     report.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = msg });
                     report.ShowDialog(this);
                 }
+            }
+        }
+
+        private void menuItem_FinanceReports_Click(object sender, EventArgs e)
+        {
+            ReportFilterFrm filter = new ReportFilterFrm { MdiParent = this };
+            if (filter.FinancePermission)
+                filter.DisplayFinaceReports();
+            else
+            {
+                filter.Dispose();
+                MessageBox.Show("Bạn không có quyền xem báo biểu kế toán.", "Báo biểu kế toán", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

@@ -34,7 +34,7 @@ namespace TVAMS.PresentationServices.Forms.ListFrms
             button_Choose = new Button { Name = "button_Choose", Text = "Chọn", Visible = false };
             button_Choose.Click += delegate { Choose(); };
             top.Controls.AddRange(new Control[] { label_Info, textBox_Search, NewButton("button_Search", "Tìm", delegate { Reload(); }),
-                NewButton("button_Open", "Xem", delegate { Open(Focused); }), NewButton("button_Add", "Thêm", button_Add_Click), button_Choose });
+                NewButton("button_Open", "Xem", delegate { Open(FocusedModel); }), NewButton("button_Add", "Thêm", button_Add_Click), button_Choose });
             gridControl1 = new GridControl { Name = "gridControl1", Dock = DockStyle.Fill };
             gridControl1.MainView = new GridView();
             label_Message = new Label { Name = "label_Message", Dock = DockStyle.Bottom, Height = 22, ForeColor = Color.DarkRed };
@@ -115,14 +115,14 @@ namespace TVAMS.PresentationServices.Forms.ListFrms
             }
         }
 
-        private ObjectModel Focused
+        private ObjectModel FocusedModel
         {
             get { return ((GridView)gridControl1.MainView).GetFocusedRow() as ObjectModel; }
         }
 
         private void Choose()
         {
-            SelectedModel = Focused;
+            SelectedModel = FocusedModel;
             if (SelectedModel != null)
                 DialogResult = DialogResult.OK;
         }

@@ -397,7 +397,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                          "group by t.P_Name, t.T_Code, t.T_Duration, bk.BS_Code, bk.SP_Position, bk.SP_BookDate " +
                          "order by t.P_Name, t.T_Code, t.T_Duration, bk.BS_Code , bk.SP_Position, bk.SP_BookDate",
                     GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
-                    Paramenterized("c.CT_Code", "=", Contract),
+                    Paramenterized("c.C_Code", "=", Contract),
                         Paramenterized("c.CS_Code", "=", ContractSection),
                         Paramenterized("bk.BS_Code", "=", BookSchedule),
                         Paramenterized("t.P_Code", "=", Product),

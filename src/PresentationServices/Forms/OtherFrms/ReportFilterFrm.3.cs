@@ -157,7 +157,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
 
                 object[] tmpObj ={
 					GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
-					Paramenterized("c.CT_Code", "=", Contract),
+					Paramenterized("c.C_Code", "=", Contract),
 					Paramenterized("c.CS_Code", "=", ContractSection),
 					Paramenterized("bk.BS_Code", "=", BookSchedule),
 					Paramenterized("t.P_Code", "=", Product),
@@ -236,7 +236,7 @@ CASE WHEN c.Status = 0 THEN N'Đang Thực Hiện' WHEN c.Status = 1 THEN N'Kế
 					Paramenterized("cs.Code", "=", ContractSection),
 					Paramenterized("bk.BS_Code", "=", BookSchedule),
 					Paramenterized("t.T_Code", "=", Tape),
-					Paramenterized("p.P_Code", "=", Product),
+					Paramenterized("t.P_Code", "=", Product),
 					Paramenterized("bl.B_StartTime", ">=", FromBlockTime),
 					Paramenterized("bl.B_EndTime", "<=", ToBlockTime),
 					Paramenterized("c.SignDate", ">=", FromDate),

@@ -111,7 +111,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                string miDate = "";
+                string miDate = DateTimeUtil.StandardizeDateTime(FromDate);
                 if (FromDate == DateTime.MinValue)
                 {
                     miDate = DateTimeUtil.MinDate.ToString();
@@ -124,7 +124,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                 }
                 string whereSql = string.Format(" WHERE b.SP_Status in (0, 1, 4) and {0} and {1} and {2} and {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}",
                     GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
-                    Paramenterized("c.CT_Code", "=", Contract), Paramenterized("c.CS_Code", "=", ContractSection),
+                    Paramenterized("c.C_Code", "=", Contract), Paramenterized("c.CS_Code", "=", ContractSection),
                     Paramenterized("b.BS_Code", "=", BookSchedule),
                     Paramenterized("t.P_Code", "=", Product),
                     Paramenterized("t.T_Code", "=", Tape),

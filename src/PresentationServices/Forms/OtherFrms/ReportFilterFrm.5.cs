@@ -10,27 +10,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
 {
     public partial class ReportFilterFrm : Form
     {
-        public DateTime FromDate { get { return fromTime.Value; } }
-        public DateTime ToDate { get { return toTime.Value; } }
-        public DateTime FromBlockTime { get { return fromBlockTime.Value; } }
-        public DateTime ToBlockTime { get { return toBlockTime.Value; } }
-        public string Product { get { return productCB.Text; } }
-        public string Tape { get { return tapeCB.Text; } }
-        public string Contract { get { return contractCB.Text; } }
-        public string ContractSection { get { return contractSectionCB.Text; } }
-        public string BookSchedule { get { return bookScheduleCB.Text; } }
-        private string CType
-        {
-            get
-            {
-                if (defaultRbt.Checked)
-                    return "";
-                else
-                {
-                    return "and c.CS_CType = " + GetCSType(bookScheduleCB.Text);
-                }
-            }
-        }          
 
         public DataSet GetBangTheoDoiTLPS()
         {

@@ -107,10 +107,10 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                 // MainSetDataset sees the formatted text, not a date.
                 for (int i = 0; i < mainDataset.Tables[0].Rows.Count; i++)
                 {
-                    DateTime date = DBToVarConverter.ToDateTime(mainDataset.Tables[0].Rows[i]["BroadcastTime"]);
+                    DateTime date = DBToVarConverter.ToDateTime(mainDataset.Tables[0].Rows[i]["Giờ phát sóng"]);
                     // The format "0,0" pads each part to at least two digits. For example, 9:05:03
                     // becomes "09:05:03".
-                    mainDataset.Tables[0].Rows[i]["BroadcastTime"] = string.Format("{0:0,0}:{1:0,0}:{2:0,0}", date.Hour, date.Minute, date.Second);
+                    mainDataset.Tables[0].Rows[i]["Giờ phát sóng"] = string.Format("{0:0,0}:{1:0,0}:{2:0,0}", date.Hour, date.Minute, date.Second);
                 }
                 CurrentReport.ID = "DoanhThu";
                 CurrentReport.Name = "Báo cáo doanh thu";
@@ -466,10 +466,10 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             int totalTL = 0;
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
-                DateTime broadcastTime = DBToVarConverter.ToDateTime(ds.Tables[0].Rows[i]["BroadcastTime"]);
+                DateTime broadcastTime = DBToVarConverter.ToDateTime(ds.Tables[0].Rows[i]["T/g PS"]);
                 // BroadcastTime is overwritten with a display string, so the column must be able
                 // to hold text after this point.
-                ds.Tables[0].Rows[i]["BroadcastTime"] = string.Format("{0:0,0}:{1:0,0}:{2:0,0}", broadcastTime.Hour, broadcastTime.Minute, broadcastTime.Second);
+                ds.Tables[0].Rows[i]["T/g PS"] = string.Format("{0:0,0}:{1:0,0}:{2:0,0}", broadcastTime.Hour, broadcastTime.Minute, broadcastTime.Second);
                 if (currentCut != ds.Tables[0].Rows[i]["CUT"].ToString())
                 {
                     currentCut = ds.Tables[0].Rows[i]["CUT"].ToString();

@@ -151,7 +151,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         at.Name as [Loại quảng cáo],
         p.Name as [Sản phẩm]
         from [tape] t
-        left join dbo.AdType at on t.AddTypeID = at.AdTypeID
+        left join dbo.AdType at on t.AddTypeID = at.ID
         left join dbo.Product p on t.ProductID = p.ID 
 
 where   t.ID not in 

@@ -2,24 +2,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
 {
     partial class ReportFilterFrm
     {
-        /// <summary>
-        /// Variable nhớ trình thiết kế.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
-        /// <summary> 
-        /// Dọn dẹp bất kỳ tài nguyên đang được sử dụng.
-        /// </summary>
-        /// <param name="disposing">true nếu managed resource cần được huỷ; ngược lại, false.</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         #region Windows Form Designer generated code
 
         /// <summary>

@@ -97,11 +97,6 @@ namespace TVAMS.PresentationServices.Forms.Reports
                 _header += string.Format("\nBăng hình: {0}", frm.Tape);
                 counter++;
             }
-            if (!string.IsNullOrEmpty(frm.BookSchedule))
-            {
-                _header += string.Format("\nLịch Book: {0}", frm.BookSchedule);
-                counter++;
-            }
             // DateTime.MinValue means no date was chosen. The "to" date is written on the same
             // line as the "from" date, because it carries no newline of its own.
             if (frm.FromDate != DateTime.MinValue)

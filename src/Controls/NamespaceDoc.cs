@@ -1,0 +1,9 @@
+namespace Controls
+{
+    /// <summary>
+    /// Holds the namespace Controls, which ReportFilterFrm.3 imports; nothing else is in it yet.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace TVAMS.Defs
+{
+    /// <summary>
+    /// Holds the namespace TVAMS.Defs, which ReportFilterFrm.7 imports; nothing else is in it yet.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

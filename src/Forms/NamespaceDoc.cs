@@ -1,0 +1,9 @@
+namespace Forms
+{
+    /// <summary>
+    /// Holds the namespace Forms, which ReportFilterFrm.3 imports; nothing else is in it yet.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

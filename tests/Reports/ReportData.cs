@@ -60,7 +60,9 @@ namespace TVAMS.Tests.Reports
             TestDb.Exec("UPDATE Spot SET Status = 2, IsBroadcast = 0 WHERE BookScheudlerID = @p0 AND BookDate = @p1", schedule, Month.AddDays(15));
             TestDb.Exec("UPDATE Spot SET IsBroadcast = 0 WHERE BookScheudlerID = @p0 AND BookDate = @p1", schedule, Month.AddDays(1));
             TestDb.Exec("UPDATE Block SET MaxBookDuration = 600 WHERE Code = @p0", Block);
-            TestDb.Exec("UPDATE SubBlock SET MaxDuration = 180 WHERE ID = @p0", Booking.CutID);
+            TestDb.Exec("UPDATE SubBlock SET MaxDuration = 180, Status = 2 WHERE ID = @p0", Booking.CutID);
+            TestDb.Exec("UPDATE Block SET BlockGroupID = @p1 WHERE Code = @p0", Block,
+                Rows.Insert("INSERT INTO BlockGroup (ID, Name, Code) VALUES (@p0, @p1, @p1)", TestDb.NewCode("BG")));
             TestDb.Exec("INSERT INTO Tape (ID, Code, Name, Duration, ProductID, Status) SELECT @p0, @p1, @p1, 15, ProductID, 1 FROM Tape WHERE ID = @p2",
                 Guid.NewGuid(), TestDb.NewCode("BH"), Booking.TapeID);
         }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using DataAccessServices;
+
 namespace TVAMS.BusinessServices.BusinessRuleServices
 {
     /// <summary>Ad types (loại quảng cáo), by their Style.</summary>
@@ -10,6 +13,14 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
         public static bool IsPopupType(int adStyle)
         {
             return adStyle >= 1 && adStyle <= 3;
+        }
+
+        /// <summary>The styles in use, each with the name of one of its ad types: rows (Style, Name).</summary>
+        public static string[][] GetStyles()
+        {
+            string[][] rows;
+            DBAccess.CreateInstance().DARetrieve("SELECT Style, MIN(Name) FROM AdType GROUP BY Style ORDER BY Style", out rows);
+            return rows;
         }
     }
 }

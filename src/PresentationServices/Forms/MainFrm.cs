@@ -4,6 +4,7 @@ using TVAMS.BusinessServices.UCController;
 using TVAMS.Context;
 using TVAMS.PresentationServices.Forms.ListFrms;
 using TVAMS.PresentationServices.Forms.OtherFrms;
+using TVAMS.PresentationServices.Forms.Reports;
 using TVAMS.Security;
 
 namespace TVAMS.PresentationServices.Forms
@@ -40,6 +41,7 @@ namespace TVAMS.PresentationServices.Forms
             schedules.DropDownItems.Add("Nhập lịch book từ Excel", null, new EventHandler(menuItem_ImportBook_Click));
             schedules.DropDownItems.Add("Lịch phát sóng ngày", null, delegate { Open(new BroadcastScheduleFrm(false)); });
             schedules.DropDownItems.Add("Lịch phát sóng tháng", null, delegate { Open(new BroadcastScheduleFrm(true)); });
+            schedules.DropDownItems.Add("In lịch phát sóng", null, delegate { Open(new PrintScheduleFrm()); });
             menuStrip.Items.Add(schedules);
             ToolStripMenuItem reports = new ToolStripMenuItem("Báo biểu");
             reports.DropDownItems.Add("Báo biểu quảng cáo", null, delegate { ReportFilterFrm filter = new ReportFilterFrm { MdiParent = this }; filter.DisplayAdvertisingReports(); });

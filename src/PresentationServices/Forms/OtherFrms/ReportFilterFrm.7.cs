@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -241,6 +242,12 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     return;
                 }
                 rpt.ShowPreview();
+                return;
+            }
+            if (radioButton_PhieuDangKy.Checked)
+            {
+                _dBProvider.ExecuteQuery(PhieuDangKyQC, out mainDataset);
+                PrintPhieuDangKy(mainDataset);
                 return;
             }
             if (radioButton_DoanhsoLichhuy.Checked)
@@ -504,6 +511,13 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                 }
                 // STT numbers the merged groups, not the source rows.
                 dt.Rows[rIndex]["STT"] = stt;
+                // The group's first row counts its own spots too.
+                for (int l = 1; l <= 31; l++)
+                {
+                    string first = source.Rows[i]["date" + l].ToString();
+                    dt.Rows[rIndex]["PriorityNum"] = GetValue(dt.Rows[rIndex]["PriorityNum"]) + first.Count(c => c != 'A');
+                    dt.Rows[rIndex]["SpotNum"] = GetValue(dt.Rows[rIndex]["SpotNum"]) + first.Length;
+                }
                 int k = i + 1;
                 // Merges consecutive rows with the same Product and TapeCode into one printed row.
                 // Rows that are not adjacent stay separate, so the source must be sorted on those

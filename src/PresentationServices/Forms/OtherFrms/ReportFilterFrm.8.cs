@@ -53,6 +53,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             DisplayReports(this.radioButton_NotAirTape);
             DisplayReports(this.radioButton_TLSD);
             DisplayReports(this.radioButton_TKgiablock);
+            DisplayReports(this.radioButton_PhieuDangKy);
             // The CPKT report shows only for users with read permission on Thue_CPKT_Product.
             if (SecurityManager.GetPermission("Thue_CPKT_Product").CanRead)
                 DisplayReports(this.radioButton_CPKT);

@@ -66,6 +66,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             this.radioButton_NotAirTape = new System.Windows.Forms.RadioButton();
             this.radioButton_FirstAiring = new System.Windows.Forms.RadioButton();
             this.radioButton_CusTape = new System.Windows.Forms.RadioButton();
+            this.radioButton_PhieuDangKy = new System.Windows.Forms.RadioButton();
             this.radioButton_ChiTietDoanhThuGRP = new System.Windows.Forms.RadioButton();
             this.radioButton_BangTheoDoiTLPS_MelriTra = new System.Windows.Forms.RadioButton();
             this.radioButton_TheoDoiDiscountGRP = new System.Windows.Forms.RadioButton();
@@ -683,6 +684,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             this.groupBox5.Controls.Add(this.radioButton_NotAirTape);
             this.groupBox5.Controls.Add(this.radioButton_FirstAiring);
             this.groupBox5.Controls.Add(this.radioButton_CusTape);
+            this.groupBox5.Controls.Add(this.radioButton_PhieuDangKy);
             this.groupBox5.Controls.Add(this.radioButton_ChiTietDoanhThuGRP);
             this.groupBox5.Controls.Add(this.radioButton_BangTheoDoiTLPS_MelriTra);
             this.groupBox5.Controls.Add(this.radioButton_TheoDoiDiscountGRP);
@@ -779,6 +781,15 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             this.radioButton_CusTape.Text = "Danh sách khách hàng của băng hình";
             this.radioButton_CusTape.UseVisualStyleBackColor = true;
             this.radioButton_CusTape.Visible = false;
+            // 
+            // radioButton_PhieuDangKy
+            // 
+            this.radioButton_PhieuDangKy.AutoSize = true;
+            this.radioButton_PhieuDangKy.Name = "radioButton_PhieuDangKy";
+            this.radioButton_PhieuDangKy.TabStop = true;
+            this.radioButton_PhieuDangKy.Text = "Phiếu đăng ký quảng cáo";
+            this.radioButton_PhieuDangKy.UseVisualStyleBackColor = true;
+            this.radioButton_PhieuDangKy.Visible = false;
             // 
             // radioButton_ChiTietDoanhThuGRP
             // 

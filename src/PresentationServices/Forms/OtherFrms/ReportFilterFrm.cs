@@ -92,6 +92,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         private RadioButton radioButton_TLSD;
         private RadioButton radioButton_TKgiablock;
         private RadioButton radioButton_CPKT;
+        private RadioButton radioButton_PhieuDangKy;
 
         /// <summary>
         /// Public field that any caller can read or replace. Dispose never touches it, so whoever

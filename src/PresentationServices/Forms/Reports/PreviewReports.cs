@@ -1,29 +1,43 @@
 using DevExpress.XtraReports.UI;
 
-// The printed reports of the report filter; each previews the rows bound to it (XtraReport).
+// The printed reports of the report filter; each previews the rows bound to it under its title.
 namespace TestProject
 {
-    /// <summary>Bảng kê GRP.</summary>
-    public class BangKeBanGRP : XtraReport { }
+    public class BangKeBanGRP : XtraReport
+    {
+        public BangKeBanGRP() { DisplayName = "Bảng kê GRP"; }
+    }
 
-    /// <summary>Doanh thu phát sóng tổng hợp.</summary>
-    public class rptDoanhThuPhatSong : XtraReport { }
+    public class rptDoanhThuPhatSong : XtraReport
+    {
+        public rptDoanhThuPhatSong() { DisplayName = "Doanh thu phát sóng tổng hợp"; }
+    }
 
-    /// <summary>Theo dõi discount GRP.</summary>
-    public class TheoDoiDiscountGRPRpt : XtraReport { }
+    public class TheoDoiDiscountGRPRpt : XtraReport
+    {
+        public TheoDoiDiscountGRPRpt() { DisplayName = "Theo dõi discount GRP"; }
+    }
 
-    /// <summary>Theo dõi thời lượng phát sóng (MelriTra).</summary>
-    public class BaoCaoThoiLuong_MelriTra : XtraReport { }
+    public class BaoCaoThoiLuong_MelriTra : XtraReport
+    {
+        public BaoCaoThoiLuong_MelriTra() { DisplayName = "Theo dõi thời lượng phát sóng"; }
+    }
 
-    /// <summary>Phiếu đăng ký quảng cáo.</summary>
-    public class rptPhieuDangKyQuangCao : XtraReport { }
+    public class rptPhieuDangKyQuangCao : XtraReport
+    {
+        public rptPhieuDangKyQuangCao() { DisplayName = "Phiếu đăng ký quảng cáo"; }
+    }
 
-    /// <summary>Thời lượng theo khách hàng.</summary>
-    public class rptThoiLuongTheoKH : XtraReport { }
+    public class rptThoiLuongTheoKH : XtraReport
+    {
+        public rptThoiLuongTheoKH() { DisplayName = "Thời lượng theo khách hàng"; }
+    }
 }
 
 namespace WindowsFormsApplication1
 {
-    /// <summary>Chi tiết phát sóng của khách hàng.</summary>
-    public class rptCNPS : XtraReport { }
+    public class rptCNPS : XtraReport
+    {
+        public rptCNPS() { DisplayName = "Chi tiết phát sóng của khách hàng"; }
+    }
 }

@@ -27,23 +27,25 @@ namespace TVAMS.Tests
 
         public static void Start() { }
 
-        public static void Exec(string sql, params object[] values)
+        /// <summary>The values as @p0, @p1, ….</summary>
+        private static Dictionary<string, object> Params(object[] values)
         {
             Start();
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             for (int i = 0; i < values.Length; i++)
                 parameters.Add("@p" + i, values[i]);
-            DBAccess.CreateInstance().DAQuery(sql, parameters);
+            return parameters;
+        }
+
+        public static void Exec(string sql, params object[] values)
+        {
+            DBAccess.CreateInstance().DAQuery(sql, Params(values));
         }
 
         public static string[][] Query(string sql, params object[] values)
         {
-            Start();
-            Dictionary<string, object> parameters = new Dictionary<string, object>();
-            for (int i = 0; i < values.Length; i++)
-                parameters.Add("@p" + i, values[i]);
             string[][] table;
-            DBAccess.CreateInstance().DARetrieve(sql, out table, parameters);
+            DBAccess.CreateInstance().DARetrieve(sql, out table, Params(values));
             return table;
         }
 

@@ -22,23 +22,16 @@ namespace DataAccessServices
         /// </summary>
         public static string EscByVarType(string value, Type type, DBNull dbNull = DBNull.NotAble)
         {
-            if (string.IsNullOrEmpty(value) && (dbNull == DBNull.Able || type != Type.DBString))
+            object typed = ToParam(value, type, dbNull);
+            if (typed is System.DBNull)
                 return "NULL";
-            switch (type)
-            {
-                case Type.DBGuid:
-                    return "'" + new Guid(value) + "'";
-                case Type.DBInt16:
-                    return short.Parse(value.Trim()).ToString(CultureInfo.InvariantCulture);
-                case Type.DBInt:
-                    return int.Parse(value.Trim()).ToString(CultureInfo.InvariantCulture);
-                case Type.DBDecimal:
-                    return decimal.Parse(value.Trim(), CultureInfo.CurrentCulture).ToString(CultureInfo.InvariantCulture);
-                case Type.DBDateTime:
-                    return "'" + DateTime.Parse(value, CultureInfo.CurrentCulture).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
-                default:
-                    return "N'" + (value ?? "").Replace("'", "''") + "'";
-            }
+            if (typed is string)
+                return "N'" + ((string)typed).Replace("'", "''") + "'";
+            if (typed is Guid)
+                return "'" + typed + "'";
+            if (typed is DateTime)
+                return "'" + ((DateTime)typed).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            return Convert.ToString(typed, CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -67,8 +67,8 @@ namespace TVAMS.BusinessServices.UCController
                 return false;
             blockID = DBToVarConverter.ToInt32(slot["CutOrder"]);
             blockDuration = DBToVarConverter.ToDecimal(slot["MaxBookDuration"]);
-            DataRow row = QueryRow("SELECT dbo.ratecardprice(@PriceID, @AdTypeID, @Duration, @PriceType) AS Price," +
-                " dbo.prioritysurcharge(@PolicyID, @Pos, dbo.ratecardprice(@PriceID, @AdTypeID, @Duration, @PriceType)) AS PriorityPrice",
+            DataRow row = QueryRow("SELECT p.Price, dbo.prioritysurcharge(@PolicyID, @Pos, p.Price) AS PriorityPrice" +
+                " FROM (SELECT dbo.ratecardprice(@PriceID, @AdTypeID, @Duration, @PriceType) AS Price) p",
                 new Dictionary<string, object>
                 {
                     { "@PriceID", slot["PriceID"] }, { "@AdTypeID", tape["AddTypeID"] }, { "@Duration", tape["Duration"] },

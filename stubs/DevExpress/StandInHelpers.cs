@@ -53,6 +53,7 @@ namespace DevExpress.StandIns
         internal void SetSource(object source)
         {
             DataTable table = source as DataTable;
+            Binding.DataSource = null;  // a list refilled in place may now end before the old position
             Binding.DataSource = table != null ? new DataView(table) : source;
             _highlighted = null;
         }

@@ -65,6 +65,32 @@ namespace TVAMS.Tests.PresentationServices
         }
 
         [Fact]
+        public void A_list_narrowed_below_its_selected_row_shows_its_rows_then_all_again_and_opens_one()
+        {
+            TestDb.SignIn(TestDb.NewUser());
+            string marker = TestDb.NewCode("audit");
+            for (int i = 0; i < 5; i++)
+                TVAMS.Security.SecurityManager.Audit(global::BusinessObjects.ObjectCommand.Update, "ContractType", Guid.NewGuid(), marker + "-" + i);
+            using (AuditListFrm list = new AuditListFrm())
+            {
+                list.Show();
+                DataGridView rows = list.Controls.Find("gridControl1", true)[0].Controls.OfType<DataGridView>().Single();
+                Search<AuditModel>(list, marker);
+                ((GridView)((GridControl)rows.Parent).MainView).FocusedRowHandle = 3;
+                Search<AuditModel>(list, marker + "-4");
+                Assert.Equal(new[] { "", "1" }, new[] { list.Controls.Find("label_Message", true)[0].Text, rows.RowCount.ToString() });
+                Search<AuditModel>(list, marker);
+                Assert.Equal(5, rows.RowCount);
+
+                bool opened = false;
+                Ui.WhenShown<AuditFrm>(f => { opened = true; f.Close(); });
+                rows.CurrentCell = rows.Rows[4].Cells[0];
+                Click(list, "button_Open");
+                Assert.True(opened);
+            }
+        }
+
+        [Fact]
         public void A_customer_edited_in_its_detail_shows_the_change_when_reopened()
         {
             TestDb.SignIn(TestDb.NewUser());

@@ -119,6 +119,17 @@ namespace TVAMS.Tests.PresentationServices
         }
 
         [Fact]
+        public void The_slot_screen_opens_on_the_slots_of_the_CUT_it_shows()
+        {
+            TestDb.SignIn(TestDb.NewUser());
+            Rows.NewSubBlock(Rows.NewBlock(), 1);
+            Guid first = TVAMS.BusinessServices.BusinessRuleServices.SubBlock.GetSubBlockList().First().ID;
+            Guid slot = Rows.NewSlot(first, new DateTime(2030, 3, 1), new DateTime(2030, 3, 31), Guid.Empty, Guid.Empty, Guid.Empty);
+            using (ManageScreen screen = new ManageScreen(new UCManageSlotCtrl()))
+                Assert.Contains(slot, screen.Rows.Cast<SlotDTO>().Select(s => s.ID));
+        }
+
+        [Fact]
         public void Slots_of_a_CUT_are_added_edited_split_and_copied_to_the_other_CUTs()
         {
             TestDb.SignIn(TestDb.NewUser());

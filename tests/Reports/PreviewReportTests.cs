@@ -50,6 +50,7 @@ namespace TVAMS.Tests.Reports
             string shown;
             using (ReportFilterFrm filter = Open(report))
             {
+                Assert.True(Field<RadioButton>(filter, "radioButton_" + report).Visible);
                 Assert.NotEmpty(Preview(filter, out shown).Rows);
                 Assert.Equal(title, shown);
             }

@@ -49,6 +49,7 @@ namespace TVAMS.PresentationServices.Forms
                 comboBox_Parent = new ComboBox { Name = "comboBox_Parent", DropDownStyle = ComboBoxStyle.DropDownList, Width = 220 };
                 comboBox_Parent.DisplayMember = "Name";
                 comboBox_Parent.DataSource = SubBlock.GetSubBlockList();
+                comboBox_Parent.BindingContext = BindingContext;  // bound now, so the first LoadList reads its CUT
                 comboBox_Parent.SelectedIndexChanged += delegate { LoadList(); };
                 search.Controls.Add(new Label { Text = "CUT", AutoSize = true, Margin = new Padding(3, 7, 3, 0) });
                 search.Controls.Add(comboBox_Parent);

@@ -803,6 +803,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             DisplayReports(radioButton_CusTape);
             DisplayReports(radioButton_DoanhThuPS);
             DisplayReports(radioButton_DoanhThuPSTH);
+            DisplayReports(radioButton_BangTheoDoiTLPS_MelriTra);
             DisplayReports(radioButton_TinhHinhTraQuyenLoi);
             DisplayReports(radioButton_DoanhsoLichhuy);
             DisplayReports(radioButton_ThoiLuong);

@@ -40,7 +40,7 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             if (!string.IsNullOrEmpty(text))
             {
                 sql += @" WHERE u.UserName LIKE @Text ESCAPE '\' OR a.AccessedObject LIKE @Text ESCAPE '\' OR a.Description LIKE @Text ESCAPE '\'";
-                parameters = new Dictionary<string, object> { { "@Text", ContainsPattern(text) } };
+                parameters = new Dictionary<string, object> { { "@Text", Lookup.ContainsPattern(text) } };
             }
             DataSet ds;
             DBAccess.CreateInstance().ExecuteQuery(sql + " ORDER BY a.[Time] DESC", out ds, parameters);
@@ -56,12 +56,6 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
                 Action = (short)DBToVarConverter.ToInt32(row["Action"]),
                 UserName = row["UserName"] as string
             }).ToList();
-        }
-
-        /// <summary>A LIKE pattern (escape character \) for the values that contain text.</summary>
-        private static string ContainsPattern(string text)
-        {
-            return "%" + text.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[") + "%";
         }
     }
 }

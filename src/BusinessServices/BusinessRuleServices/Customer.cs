@@ -42,7 +42,7 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             if (string.IsNullOrEmpty(text))
                 return Query(SELECT + " ORDER BY c.Code", null);
             return Query(SELECT + @" WHERE c.Code LIKE @Text ESCAPE '\' OR c.Name LIKE @Text ESCAPE '\' ORDER BY c.Code",
-                new Dictionary<string, object> { { "@Text", ContainsPattern(text) } });
+                new Dictionary<string, object> { { "@Text", Lookup.ContainsPattern(text) } });
         }
 
         /// <summary>
@@ -106,12 +106,8 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
                 : "SELECT cs.ID FROM ContractSection cs JOIN Contract ct ON ct.ID = cs.ContractID" +
                   " JOIN PromotionSection ps ON ps.ContractSectionID = cs.ID" +
                   " WHERE ct.CustomerID = c.ID AND ps.PromotionID = @PromotionID";
-            DataSet ds;
-            DBAccess.CreateInstance().ExecuteQuery(
-                "SELECT c.ID, c.CustomerGroupID, c.Code, c.Name, c.Phone, c.PrintedName, c.TaxCode, c.Fax, c.Description," +
-                " c.Address, c.ERPCode, c.Status, c.Kind FROM Customer c WHERE EXISTS (" + sections + ") ORDER BY c.Code",
-                out ds, new Dictionary<string, object> { { "@PromotionID", promotionID } });
-            return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).ToList();
+            return Query(SELECT + " WHERE EXISTS (" + sections + ") ORDER BY c.Code",
+                new Dictionary<string, object> { { "@PromotionID", promotionID } });
         }
 
         /// <summary>
@@ -119,12 +115,8 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
         /// </summary>
         public static CustomerDTO GetCustomerByContractCode(string contractCode)
         {
-            DataSet ds;
-            DBAccess.CreateInstance().ExecuteQuery(
-                "SELECT c.ID, c.CustomerGroupID, c.Code, c.Name, c.Phone, c.PrintedName, c.TaxCode, c.Fax, c.Description," +
-                " c.Address, c.ERPCode, c.Status, c.Kind FROM Customer c JOIN Contract ct ON ct.CustomerID = c.ID WHERE ct.Code = @Code",
-                out ds, new Dictionary<string, object> { { "@Code", contractCode } });
-            return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).FirstOrDefault();
+            return Query(SELECT + " JOIN Contract ct ON ct.CustomerID = c.ID WHERE ct.Code = @Code",
+                new Dictionary<string, object> { { "@Code", contractCode } }).FirstOrDefault();
         }
 
         private static IList<CustomerDTO> Query(string sql, IDictionary<string, object> parameters)
@@ -132,12 +124,6 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             DataSet ds;
             DBAccess.CreateInstance().ExecuteQuery(sql, out ds, parameters);
             return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).ToList();
-        }
-
-        /// <summary>A LIKE pattern (escape character \) for the values that contain text.</summary>
-        private static string ContainsPattern(string text)
-        {
-            return "%" + text.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[") + "%";
         }
 
         private static CustomerDTO FromRow(DataRow row)

@@ -28,5 +28,11 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             DBAccess.CreateInstance().DARetrieve(sql + " ORDER BY Code", out rows, parameters);
             return rows;
         }
+
+        /// <summary>A LIKE pattern (escape character \) for the values that contain text.</summary>
+        internal static string ContainsPattern(string text)
+        {
+            return "%" + text.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[") + "%";
+        }
     }
 }

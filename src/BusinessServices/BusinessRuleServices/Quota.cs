@@ -31,7 +31,7 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             if (string.IsNullOrEmpty(text))
                 return Query(SELECT + " ORDER BY Code", null);
             return Query(SELECT + @" WHERE Code LIKE @Text ESCAPE '\' OR Name LIKE @Text ESCAPE '\' ORDER BY Code",
-                new Dictionary<string, object> { { "@Text", ContainsPattern(text) } });
+                new Dictionary<string, object> { { "@Text", Lookup.ContainsPattern(text) } });
         }
 
         /// <summary>The quota of that ID, or null.</summary>
@@ -105,12 +105,6 @@ namespace TVAMS.BusinessServices.BusinessRuleServices
             DataSet ds;
             DBAccess.CreateInstance().ExecuteQuery(sql, out ds, parameters);
             return ds.Tables[0].Rows.Cast<DataRow>().Select(FromRow).ToList();
-        }
-
-        /// <summary>A LIKE pattern (escape character \) for the values that contain text.</summary>
-        private static string ContainsPattern(string text)
-        {
-            return "%" + text.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[") + "%";
         }
 
         private static QuotaDTO FromRow(DataRow row)

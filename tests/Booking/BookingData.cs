@@ -18,6 +18,8 @@ namespace TVAMS.Tests.Booking
         public string Customer = TestDb.NewCode("KH"), Contract = TestDb.NewCode("HD"), Section = TestDb.NewCode("DK"),
             Tape = TestDb.NewCode("BH"), Chanel = TestDb.NewCode("K"), Cut = TestDb.NewCode("CUT");
         public Guid SectionID, ContractID, TapeID, ChanelID, CutID;
+        /// <summary>The text of the month cell T2 when set, instead of the month as "MM/yyyy".</summary>
+        public string MonthCell;
 
         public BookingData(DateTime from, DateTime to, int cutMaxDuration = 0)
         {
@@ -60,7 +62,7 @@ namespace TVAMS.Tests.Booking
         public string Workbook(DateTime month, string brand, params string[][] cutAndDays)
         {
             StringBuilder sheet = new StringBuilder("<worksheet xmlns=\"" + MAIN + "\"><sheetData>");
-            sheet.Append("<row r=\"2\">" + Cell("T2", month.ToString("MM/yyyy", CultureInfo.InvariantCulture)) + "</row>");
+            sheet.Append("<row r=\"2\">" + Cell("T2", MonthCell ?? month.ToString("MM/yyyy", CultureInfo.InvariantCulture)) + "</row>");
             sheet.Append("<row r=\"4\">" + Cell("M4", "x") + Cell("Z4", Section) + "</row>");
             sheet.Append("<row r=\"5\">" + Cell("L5", brand) + Cell("AF5", Chanel) + "</row>");
             sheet.Append("<row r=\"7\">" + Cell("X7", Tape) + "</row>");

@@ -23,13 +23,13 @@ namespace TVAMS.Tests.Booking
             return month.Month == 1 ? month.AddMonths(1) : month;
         }
 
-        private static string Import(string path)
+        private static string Import(string path, bool imported = false)
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             try
             {
                 string msg = "";
-                new UCImportBookCtrl().Import(path, ref msg);
+                Assert.Equal(imported, new UCImportBookCtrl().Import(path, ref msg));
                 return msg;
             }
             finally
@@ -40,8 +40,8 @@ namespace TVAMS.Tests.Booking
 
         private static string[] BookDates(string scheduleCode)
         {
-            return TestDb.Query("SELECT sp.BookDate FROM Spot sp JOIN BookScheduler bs ON bs.ID = sp.BookScheudlerID WHERE bs.Code = @p0 ORDER BY sp.BookDate", scheduleCode)
-                .Select(r => DateTime.Parse(r[0]).ToString("yyyy-MM-dd")).ToArray();
+            return TestDb.Query("SELECT sp.BookDate, sp.Position FROM Spot sp JOIN BookScheduler bs ON bs.ID = sp.BookScheudlerID WHERE bs.Code = @p0 ORDER BY sp.BookDate, sp.Position", scheduleCode)
+                .Select(r => DateTime.Parse(r[0]).ToString("yyyy-MM-dd ") + r[1]).ToArray();
         }
 
         [Fact]
@@ -54,14 +54,15 @@ namespace TVAMS.Tests.Booking
             string path = data.Workbook(month, brand, new[] { data.Cut, "", "A", "", "", "ab" }, new[] { missingCut, "A" });
             string code = BookScheduler.GetCode(data.Customer, brand);
 
-            string msg = Import(path);
+            string msg = Import(path, true);
 
             Assert.Contains("Đã thêm thành công lịch book [" + code + "]", msg);
             Assert.Contains(string.Format("spot [CUT: {0}, ngày: {1}, vị trí: A: --> Nhập thành công.", data.Cut.ToUpperInvariant(), month.AddDays(1).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)), msg);
             Assert.Contains("không tồn tại CUT: " + missingCut.ToUpperInvariant(), msg);
             Assert.Contains("--- Tổng kết: nhập được 3 thành công, bị lỗi 1", msg);
+            Assert.Contains(string.Format("spot [CUT: {0}, ngày: {1}, vị trí: B: --> Nhập thành công.", data.Cut.ToUpperInvariant(), month.AddDays(4).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)), msg);
             string day2 = month.AddDays(1).ToString("yyyy-MM-dd"), day5 = month.AddDays(4).ToString("yyyy-MM-dd");
-            Assert.Equal(new[] { day2, day5, day5 }, BookDates(code));
+            Assert.Equal(new[] { day2 + " A", day5 + " A", day5 + " B" }, BookDates(code));
 
             Assert.Equal(string.Format("Lịch book [{0}] đã tồn tại trong hệ thống, để book lại bạn vui lòng xóa lịch đang có hiện tại trong hệ thống ra", code), Import(path));
             Assert.Equal("Không tìm thấy file chứa lịch book, vui lòng kiểm tra lại đường dẫn", Import(""));
@@ -78,11 +79,28 @@ namespace TVAMS.Tests.Booking
             TestDb.SignIn(TestDb.NewUser());
             string brand = TestDb.NewCode("BR");
 
-            string msg = Import(data.Workbook(month, brand, new[] { data.Cut, "A" }));
+            string msg = Import(data.Workbook(month, brand, new[] { data.Cut, "A" }), true);
 
             Assert.Contains("Lỗi: Thời gian book của spot nhỏ hơn thời gian hiện tại.", msg);
             Assert.Contains("--- Tổng kết: nhập được 0 thành công, bị lỗi 1", msg);
             Assert.Empty(BookDates(BookScheduler.GetCode(data.Customer, brand)));
+        }
+
+        [Fact]
+        public void Import_stops_with_the_reason_on_a_month_cell_it_cannot_read()
+        {
+            DateTime month = NextMonth();
+            BookingData data = new BookingData(month, month.GetLastDateOfMonth());
+            TestDb.SignIn(TestDb.NewUser());
+            string brand = TestDb.NewCode("BR");
+
+            data.MonthCell = "tháng 3";
+            Assert.StartsWith("Lỗi khi nhập lịch book: ", Import(data.Workbook(month, brand, new[] { data.Cut, "A" })));
+            data.MonthCell = "March " + month.Year;
+            Ui.Answer(DialogResult.OK);
+            Assert.Equal("Vui lòng định dạng tháng phát sóng trong file template theo định dạng sau: MM/yyyy",
+                Import(data.Workbook(month, brand, new[] { data.Cut, "A" })));
+            Assert.Null(BookScheduler.GetBookSchedulerByCode(BookScheduler.GetCode(data.Customer, brand)));
         }
 
         [Fact]

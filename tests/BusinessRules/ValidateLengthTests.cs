@@ -19,6 +19,7 @@ namespace TVAMS.Tests.BusinessRules
             Assert.True(rule.Validate(new CodedObject { Code = "A" }));
             Assert.True(rule.Validate(new CodedObject { Code = "ABCDE" }));
             Assert.False(rule.Validate(new CodedObject { Code = "" }));
+            Assert.False(rule.Validate(new CodedObject()));
             Assert.False(rule.Validate(new CodedObject { Code = "ABCDEF" }));
             Assert.True(rule.Validate(new ResourceDTO { Code = "RES" }));
             Assert.False(rule.Validate(new ResourceDTO { Code = "RESOURCE" }));
@@ -26,6 +27,7 @@ namespace TVAMS.Tests.BusinessRules
 
             ValidateLength described = new ValidateLength("Code", "Mã", 1, 5);
             Assert.False(described.Validate(new ResourceDTO { Code = "" }));
+            Assert.False(described.Validate(new ResourceDTO()));
             Assert.Equal("Mã phải có độ dài trong khoảng 1 đến 5 ký tự.", described.ErrorMessage);
         }
     }

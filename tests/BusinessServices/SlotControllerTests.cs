@@ -48,6 +48,13 @@ namespace TVAMS.Tests.BusinessServices
             Assert.Equal(new[] { price, policy }, new[] { added.PriceID, added.PriorityPolicyID });
             Assert.Equal(new[] { before }, Spot.GetSpotBySlot(slot).Select(s => s.ID));
             Assert.Equal(new[] { first, last }, Spot.GetSpotBySlot(added.ID).Select(s => s.ID));
+
+            // A split that ends before the slot does leaves the days after it, and their spots,
+            // on a slot of their own.
+            Assert.True(ctrl.SplitSlots(added.ID, Mar(15), Mar(20), ref msg));
+            SlotDTO rest = Slot.GetSlotBySubBlock(cut).Single(s => s.StartDate == Mar(21));
+            Assert.Equal(new object[] { Mar(31), price }, new object[] { rest.EndDate, rest.PriceID });
+            Assert.Equal(new[] { last }, Spot.GetSpotBySlot(rest.ID).Select(s => s.ID));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using TVAMS.DataTranslationServices.DataTranslationObjects;
 using TVAMS;
 
@@ -31,16 +32,15 @@ namespace BusinessObjects.BusinessRules
 
         public override bool Validate(BusinessObject businessObject)
         {
-            // GetPropertyValue returning null throws NullReferenceException; bounds are inclusive,
-            // so min=0 accepts an empty string.
-            int length = GetPropertyValue(businessObject).ToString().Length;
+            // A null value counts as empty; bounds are inclusive, so min=0 accepts an empty string.
+            int length = Convert.ToString(GetPropertyValue(businessObject)).Length;
             return (length >= _min && length <= _max);
         }
 
         public override bool Validate(TVAMS.DataTranslationServices.DataTranslationObjects.ObjectDTO dtoObject)
         {
 
-            int length = GetPropertyValue(dtoObject).ToString().Length;
+            int length = Convert.ToString(GetPropertyValue(dtoObject)).Length;
             return (length >= _min && length <= _max);
         }
     }

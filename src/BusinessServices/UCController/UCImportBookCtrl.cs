@@ -61,6 +61,7 @@ namespace TVAMS.BusinessServices.UCController
             {
                 ok = false;
                 MessageBox.Show("Không mở được file: " + ex.ToString());
+                xls.Quit();
                 return false;
             }
             Microsoft.Office.Interop.Excel.Worksheet wSheet = null;
@@ -106,8 +107,8 @@ namespace TVAMS.BusinessServices.UCController
 
                     fromDate = DateTime.Today;
                     toDate = DateTime.Today;
-                    // On a bad month only a message box appears; month_count stays 0 and both
-                    // dates stay today, so no column range and no day loop follow.
+                    // On a bad month a message box appears and the import stops before anything
+                    // is saved.
                     try
                     {
                         // check kiểu ngày tháng
@@ -133,7 +134,9 @@ namespace TVAMS.BusinessServices.UCController
                     }
                     catch (Exception e)
                     {
-                        MessageBox.Show("Vui lòng định dạng tháng phát sóng trong file template theo định dạng sau: MM/yyyy");
+                        msg = "Vui lòng định dạng tháng phát sóng trong file template theo định dạng sau: MM/yyyy";
+                        MessageBox.Show(msg);
+                        return false;
                     }
 
                     Microsoft.Office.Interop.Excel.Range range3 = wSheet.get_Range("M4", "AG4");
@@ -288,7 +291,9 @@ namespace TVAMS.BusinessServices.UCController
                                 // spots that day.
                                 foreach (char c_spotPos in spot_cad)
                                 {
-                                    SpotPos spotPos = SpotPos.PosA;
+                                    // The letter is the position: A for a normal spot, B to E for
+                                    // priority positions; any other character books nothing.
+                                    SpotPos spotPos = c_spotPos >= 'A' && c_spotPos <= 'E' ? SpotPos.PosA + (c_spotPos - 'A') : SpotPos.None;
                                     decimal amount;
                                     if (c_spotPos != 'A' && string.IsNullOrEmpty(spot_cad))
                                     {
@@ -311,8 +316,7 @@ namespace TVAMS.BusinessServices.UCController
                                             {
                                                 cont = XtraMessageBox.Show(msg, "Cho phép book book tiếp?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
                                             }
-                                        // A failed BookASpot adds no line and is counted neither
-                                        // as success nor error.
+                                        // A failed BookASpot is reported and counted as an error.
                                         if (cont)
                                         {
                                             // BEGIN: SPOTID - BEGIN Spot
@@ -321,6 +325,11 @@ namespace TVAMS.BusinessServices.UCController
                                             {
                                                 sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}: --> Nhập thành công.", spot_length_ad, dt, Spot.PostionToChar(spotPos)));
                                                 spots++;
+                                            }
+                                            else
+                                            {
+                                                sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: không book được spot.", spot_length_ad, dt, Spot.PostionToChar(spotPos)));
+                                                broken_spots++;
                                             }
                                             // END: SPOTID-END Spot
                                         }
@@ -336,12 +345,13 @@ namespace TVAMS.BusinessServices.UCController
 
                                         if (!allowToBook)
                                         {
-                                            sBuilder.AppendLine(string.Format("không tồn tại CUT: {0}", spot_length_ad));
+                                            msg = string.Format("không tồn tại CUT: {0}", spot_length_ad);
                                         }
                                         else
                                         {
-                                            sBuilder.AppendLine(string.Format("CUT: {0} không cho phép book vào ngày {1:dd/MM/yyyy}", spot_length_ad, dt));
+                                            msg = string.Format("CUT: {0} không cho phép book vào ngày {1:dd/MM/yyyy}", spot_length_ad, dt);
                                         }
+                                        sBuilder.AppendLine(msg);
 
                                         sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: {3}.", spot_length_ad, dt, Spot.PostionToChar(spotPos), msg));
                                         // Cells on days with no slot for this CUT, or with an
@@ -363,12 +373,18 @@ namespace TVAMS.BusinessServices.UCController
                 }
                 catch (Exception ex)
                 {
+                    ok = false;
+                    msg = "Lỗi khi nhập lịch book: " + ex.Message;
+                }
+                finally
+                {
+                    // The workbook is closed and Excel quit however the import ends, early returns
+                    // included.
+                    xls.ActiveWorkbook.Close(Type.Missing, Type.Missing, Type.Missing);
+                    xls.Quit();
                 }
             }
-            // The workbook is closed only when the import runs through or fails inside the outer
-            // try; earlier returns leave it open.
-            xls.ActiveWorkbook.Close(Type.Missing, Type.Missing, Type.Missing);
-            return false;
+            return ok;
         }
     }
 }

@@ -138,7 +138,8 @@ namespace TVAMS.BusinessServices.UCController
         /// <summary>
         /// Shortens the slot so it ends the day before from, and adds a copy valid from from to to.
         /// Spots booked within [from, to] move to the copy. Example: a slot covering 1–31 Mar split
-        /// at from=10 Mar, to=31 Mar ends on 9 Mar, and spots booked 10–31 Mar move.
+        /// at from=10 Mar, to=31 Mar ends on 9 Mar, and spots booked 10–31 Mar move. When to comes
+        /// before the slot's end, the days after to get another copy, with their spots.
         /// </summary>
         internal bool SplitSlots(Guid ObjID, DateTime from, DateTime to, ref string msg)
         {
@@ -153,7 +154,7 @@ namespace TVAMS.BusinessServices.UCController
             global::DataAccessServices.DBAccess.BeginTrans();
             SlotDTO slot = Slot.GetSlotByID(ObjID);
 
-            // Dates after to are not handled; any span the old slot had beyond to is dropped.
+            DateTime end = slot.EndDate;
             slot.EndDate = from.AddDays(-1);
 
             if (!Slot.UpdateByID(slot.ID, slot))
@@ -181,24 +182,40 @@ namespace TVAMS.BusinessServices.UCController
                 return false;
             }
 
+            SlotDTO rest = null;
+            if (to < end)
+            {
+                rest = new SlotDTO(slot);
+                rest.ID = Guid.NewGuid();
+                rest.StartDate = to.AddDays(1);
+                rest.EndDate = end;
+                if (!new Slot(rest).Save())
+                {
+                    msg = "Không thể tạo slot cho các ngày sau ngày kết thúc mới";
+                    global::DataAccessServices.DBAccess.RollbackTrans();
+                    return false;
+                }
+            }
+
             IList<SpotDTO> spots = Spot.GetSpotBySlot(slot.ID);
 
 
             int num = 0;
             for (int i = 0; i < spots.Count; i++)
             {
-                // Both ends inclusive. A BookDate with a time part after midnight on to falls
-                // outside the range.
-                if (spots[i].BookDate >= from && spots[i].BookDate <= to)
+                // Both ends inclusive. Spots after to go to the copy for the days after to, when
+                // there is one.
+                if (spots[i].BookDate >= from && (spots[i].BookDate <= to || rest != null))
                 {
-                    spots[i].SlotID = newSlot.ID;
+                    spots[i].SlotID = spots[i].BookDate <= to ? newSlot.ID : rest.ID;
                     if (!Spot.UpdateByID(spots[i].ID, spots[i], false))
                     {
                         global::DataAccessServices.DBAccess.RollbackTrans();
                         msg = string.Format( "Không thể cập nhật spot được book vào ngày {0:dd/MM/yyyy}", spots[i].BookDate);
                         return false;
                     }
-                    num++;
+                    if (spots[i].BookDate <= to)
+                        num++;
                 }
             }
 

@@ -103,8 +103,7 @@ namespace DataAccessServices
                     // Last resort: rebuild the connection string from fixed positions in the old
                     // one. Parts 0, 1, 3, 4 and 5 must be server, catalog, user, password and
                     // mirror, otherwise the wrong values are swapped in. The mirror becomes the
-                    // Data Source, and the old server value is appended directly after the
-                    // password.
+                    // Data Source, and the old server the Failover Partner.
                     string prevConnectionString = _connectionString;
                     string[] Strings = prevConnectionString.Split(';');
                     _server = GetValue(Strings[0]);
@@ -112,14 +111,14 @@ namespace DataAccessServices
                     string _userName = GetValue(Strings[3]);
                     string _pssw = GetValue(Strings[4]);
                     mirror = GetValue(Strings[5]);
-                    _connectionString = string.Format("Data Source={0};Initial Catalog={1};Persist Security Info=True;User ID={2};Password={3}{4}", mirror, _databaseName, _userName, _pssw, _server);
+                    _connectionString = string.Format("Data Source={0};Initial Catalog={1};Persist Security Info=True;User ID={2};Password={3};Failover Partner={4}", mirror, _databaseName, _userName, _pssw, _server);
                     _dataProvider.SetConnectionString(_connectionString);
 
                     _dataProvider.ReOpenConnection();
                 }
             }
             // Counted on every call, even when the first open succeeds, so it shares the MAX_TRY
-            // budget used by ReConnectToServer.
+            // budget used by ReConnectToServer until the statement that follows completes.
             _numTryToConnect++;
             
         }
@@ -156,23 +155,27 @@ namespace DataAccessServices
         public static void LoadConfigInfoDB()
         {
             XmlTextReader reader = new XmlTextReader(_dbConfigFile);
-
-            reader.WhitespaceHandling = WhitespaceHandling.None;
-
-            while (reader.Read())
+            try
             {
-                if (reader.NodeType == XmlNodeType.Element)
-                    if (reader.Name == "database")
-                    {
-                        // If several "database" elements exist, the last one wins. The stored
-                        // connection string is encrypted and must be decrypted before use.
-                        _connectionString = Convert.ToString(reader.GetAttribute("connectionstring"));
-                        _connectionString = Crypto.ActionDecrypt(_connectionString);
-                        _dataProviderName = Convert.ToString(reader.GetAttribute("provider"));
-                    }
-            }
+                reader.WhitespaceHandling = WhitespaceHandling.None;
 
-            reader.Close();
+                while (reader.Read())
+                {
+                    if (reader.NodeType == XmlNodeType.Element)
+                        if (reader.Name == "database")
+                        {
+                            // If several "database" elements exist, the last one wins. The stored
+                            // connection string is encrypted and must be decrypted before use.
+                            _connectionString = Convert.ToString(reader.GetAttribute("connectionstring"));
+                            _connectionString = Crypto.ActionDecrypt(_connectionString);
+                            _dataProviderName = Convert.ToString(reader.GetAttribute("provider"));
+                        }
+                }
+            }
+            finally
+            {
+                reader.Close();
+            }
             // Only a missing connection string is rejected; an empty provider name passes here and
             // leaves no provider selected.
             if (_connectionString == null || _connectionString.Length <= 0)
@@ -229,6 +232,7 @@ namespace DataAccessServices
                 }
             }
             while (!flgCheck);
+            _numTryToConnect = 0;
             return result;
         }
 
@@ -237,7 +241,8 @@ namespace DataAccessServices
         {
             
             // Allows up to MAX_TRY + 1 tries, because the check is <=. Past that limit the
-            // original exception is rethrown. Both other paths return false.
+            // original exception is rethrown. Both other paths return false. The count starts
+            // again once a statement completes.
             if (_numTryToConnect <= MAX_TRY)
             {
                 F1MessageParser.F1MessageParser f1p = new F1MessageParser.F1MessageParser();
@@ -301,6 +306,7 @@ namespace DataAccessServices
                 }
             }
             while (!flgCheck);
+            _numTryToConnect = 0;
             return result;
         }
 

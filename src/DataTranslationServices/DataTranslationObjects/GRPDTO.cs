@@ -123,6 +123,7 @@ namespace TVAMS.DataTranslationServices.DataTranslationObjects
             _maxGRPPercent = obj._maxGRPPercent;         
             _cPRP = obj._cPRP;
             _note = obj._note;
+            _bookMonth = obj._bookMonth;
             _purchaseGRP = obj._purchaseGRP;
         }
 

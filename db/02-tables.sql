@@ -427,7 +427,7 @@ create table dbo.spot (
   policty integer,                             -- (sic) policy flags, e.g. 64
   spotfree integer default 0,                  -- summed by reports
   priorityfree integer default 0,
-  isrepaird smallint                           -- (sic) counted with count(), so NULL = no
+  isrepaird smallint                           -- (sic) 1 = prepaid; NULL = no
 );
 
 create table dbo.dailyschedule (

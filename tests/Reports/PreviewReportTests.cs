@@ -72,6 +72,7 @@ namespace TVAMS.Tests.Reports
             using (ReportFilterFrm filter = Open("PhieuDangKy"))
             {
                 Apply(filter, "Tape", data);
+                Apply(filter, "Contract", data);
                 DataRow row = Preview(filter, out shown).Rows.Cast<DataRow>().Single();
                 Assert.Equal("Phiếu đăng ký quảng cáo", shown);
                 Assert.Equal("A", row["date2"]);
@@ -80,6 +81,86 @@ namespace TVAMS.Tests.Reports
                 Assert.Equal(1, row["PriorityNum"]);
                 Assert.Equal(data.BookScheduler.Substring(data.BookScheduler.IndexOf(':') + 1), row["Book"]);
             }
+        }
+
+        /// <summary>
+        /// A section of CType 1 with a spot of one tape in one CUT on 5 June 2034 and on 5 June
+        /// 2035, a schedule each valid from its month, a GRP row for each month (GPRP 2 and 3,
+        /// CPRP 1000), and a second period of the CUT's block in 2036.
+        /// </summary>
+        private static BookingData TwoJunes()
+        {
+            ReportData shared = ReportData.Shared;  // its standard duration gives the tape a 30s ratio of 1
+            DateTime june = new DateTime(2034, 6, 1);
+            BookingData data = new BookingData(june, june.AddYears(1).GetLastDateOfMonth());
+            TestDb.Exec("UPDATE ContractSection SET CType = 1 WHERE ID = @p0", data.SectionID);
+            TestDb.Exec("UPDATE Contract SET EmployeeID = @p1 WHERE ID = @p0", data.ContractID,
+                Rows.Insert("INSERT INTO Employee (ID, Code, Name) VALUES (@p0, @p1, @p1)", TestDb.NewCode("NV")));
+            TestDb.Exec("INSERT INTO BlockNames (ID, Name, BlockID, StartDate, EndDate, StartTime, EndTime) SELECT @p0, @p1, BlockID, @p2, @p3, StartTime, EndTime FROM BlockNames" +
+                " WHERE BlockID = (SELECT BlockID FROM SubBlock WHERE ID = @p4)", Guid.NewGuid(), TestDb.NewCode("BN"), new DateTime(2036, 1, 1), new DateTime(2036, 12, 31), data.CutID);
+            for (DateTime month = june; month.Year < 2036; month = month.AddYears(1))
+            {
+                Guid schedule = data.NewSchedule();
+                TestDb.Exec("UPDATE BookScheduler SET ValidFrom = @p1 WHERE ID = @p0", schedule, month);
+                UCBookCtrl ctrl = new UCBookCtrl(schedule);
+                decimal price, priority, amount; int order; decimal duration;
+                ctrl.GetPriceOfSpot(data.Cut, month.AddDays(4), 'A', out price, out priority, 0, out order, out duration);
+                ctrl.BookASpot(data.Cut, month.AddDays(4), SpotPos.PosA, "A", ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
+                Rows.Insert("INSERT INTO GRP (ID, TapeID, ContractSectionID, BookMonth, RequestGRP, GPRP, CPRP, MaxGRP, PurchaseGRP) VALUES (@p0, @p1, @p2, @p3, 10, @p4, 1000, 12, 0)",
+                    data.TapeID, data.SectionID, month, month.Year - 2032);
+            }
+            return data;
+        }
+
+        private static DataRow PreviewRow(string report, BookingData data, DateTime from, string block = null)
+        {
+            using (ReportFilterFrm filter = Open(report))
+            {
+                Field<DateEdit>(filter, "dateEdit_FromDate").DateTime = from;
+                Field<DateEdit>(filter, "dateEdit_ToDate").DateTime = from.GetLastDateOfMonth();
+                Tick(filter, "Tape", "TapeCode", data.Tape);
+                if (block != null)
+                {
+                    Tick(filter, "Block", "BlockCodeFrom", block);
+                    Field<TVAMS.PresentationServices.Forms.UserControls.ButtonEditUserCtrl>(filter, "buttonEditUserCtrl_BlockCodeTo").EditButtonText = block;
+                }
+                string shown;
+                return Preview(filter, out shown).Rows.Cast<DataRow>().Single();
+            }
+        }
+
+        [Fact]
+        public void Reports_keep_each_year_and_each_block_period_apart()
+        {
+            BookingData data = TwoJunes();
+            DateTime june = new DateTime(2034, 6, 1);
+            string block = TestDb.Query("SELECT b.Code FROM SubBlock sb JOIN Block b ON b.ID = sb.BlockID WHERE sb.ID = @p0", data.CutID)[0][0];
+
+            Assert.Equal(1000000m, Convert.ToDecimal(GridRows("BangKeTraQuyenLoi", data.Tape, june, june.GetLastDateOfMonth()).Single()["Thực book trong kỳ"]));
+            Assert.Equal(0m, Convert.ToDecimal(GridRows("CPKT", data.Tape, june.AddYears(1), june.AddYears(1).GetLastDateOfMonth()).Single()["% Thành tiền tăng/giảm"]));
+            DataRow detail = GridRows("BangKeChiTietQCTH", data.Tape, june, june.GetLastDateOfMonth()).Single();
+            Assert.Equal(Convert.ToDecimal(detail["Đơn giá"]), Convert.ToDecimal(detail["Đơn giá Offer"]));
+            Assert.Equal(2000m, Convert.ToDecimal(PreviewRow("TheoDoiDiscountGRP", data, june)["Value"]));
+            Assert.Equal(2000m, Convert.ToDecimal(PreviewRow("TheoDoiDiscountGRP", data, june, block)["Value"]));
+            Assert.Equal(1, Convert.ToInt32(PreviewRow("BangKeGRP", data, june)["Spots"]));
+        }
+
+        [Fact]
+        public void The_cancelled_bookings_net_price_takes_the_promotions_discount()
+        {
+            DateTime day = new DateTime(2033, 9, 9);
+            BookingData data = new BookingData(day, day);
+            decimal price, priority, amount; int order; decimal duration;
+            UCBookCtrl ctrl = new UCBookCtrl(data.NewSchedule());
+            ctrl.GetPriceOfSpot(data.Cut, day, 'A', out price, out priority, 0, out order, out duration);
+            ctrl.BookASpot(data.Cut, day, SpotPos.PosA, "A", ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
+            TestDb.Exec("UPDATE Spot SET Status = 2 WHERE SlotID IN (SELECT ID FROM Slot WHERE SubBlockID = @p0)", data.CutID);
+            Guid promotion = Rows.Insert("INSERT INTO Promotion (ID, Code, Name, Discount, StartDate, EndDate) VALUES (@p0, @p1, @p1, 20, @p2, @p2)", TestDb.NewCode("KM"), day);
+            Rows.Insert("INSERT INTO PromotionSection (ID, PromotionID, ContractSectionID) VALUES (@p0, @p1, @p2)", promotion, data.SectionID);
+
+            DataRow row = GridRows("DoanhsoLichhuy", data.Tape, day, day).Single();
+            Assert.Equal(800000000m, Convert.ToDecimal(row["Giá NET"]));
+            Assert.Equal(Convert.ToDecimal(row["Thành tiền"]), Convert.ToDecimal(row["Giá NET"]));
         }
 
         /// <summary>Books tapes of that style and duration, one after another in a CUT of a block at that hour.</summary>
@@ -143,8 +224,12 @@ namespace TVAMS.Tests.Reports
             {
                 form.Show();
                 form.Controls.Find("textBox_BookCode", true)[0].Text = data.BookScheduler;
+                foreach (string range in new[] { "dateTimePicker_From", "dateTimePicker_To" })
+                    ((DateTimePicker)form.Controls.Find(range, true)[0]).Value = ReportData.Month.AddDays(8);
                 var prints = new[] { new { Index = 1, Day = 9 }, new { Index = 2, Day = 16 }, new { Index = 3, Day = 2 }, new { Index = 4, Day = 2 }, new { Index = 5, Day = 2 }, new { Index = 6, Day = 2 } };
                 Assert.Empty(prints.Where(p => Print(form, p.Index, ReportData.Month.AddDays(p.Day - 1)).Rows.Count == 0).Select(p => p.Index));
+                DataRow summary = Print(form, 4, ReportData.Month).Rows.Cast<DataRow>().Single(r => (string)r["TapeCode"] == data.Booking.Tape);
+                Assert.Equal(new[] { 2, 1 }, new[] { Convert.ToInt32(summary["SpotCount"]), Convert.ToInt32(summary["PrioritySpot"]) });
             }
         }
     }

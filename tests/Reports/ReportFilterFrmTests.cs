@@ -6,10 +6,13 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
+using TVAMS.BusinessServices.BusinessRuleServices;
+using TVAMS.BusinessServices.UCController;
 using TVAMS.PresentationServices.Forms.OtherFrms;
 using TVAMS.PresentationServices.Forms.Reports;
 using TVAMS.PresentationServices.Forms.UserControls;
 using TVAMS.PresentationServices.ViewObjects;
+using TVAMS.Tests.Booking;
 using TVAMS.UTIL;
 using Xunit;
 
@@ -39,7 +42,7 @@ namespace TVAMS.Tests.Reports
             return form;
         }
 
-        private static void Tick(ReportFilterFrm form, string box, string control, string code)
+        public static void Tick(ReportFilterFrm form, string box, string control, string code)
         {
             Field<CheckEdit>(form, "checkEdit_" + box).Checked = true;
             if (control != null)
@@ -81,6 +84,38 @@ namespace TVAMS.Tests.Reports
             grid = Application.OpenForms.OfType<GridDataRpt>().Skip(before).FirstOrDefault();
             Assert.NotNull(grid);
             return (DataTable)Field<GridControl>(grid, "gridControl1").DataSource;
+        }
+
+        /// <summary>The rows of the grid report on the tape between the two dates.</summary>
+        public static DataRow[] GridRows(string report, string tape, DateTime from, DateTime to)
+        {
+            using (ReportFilterFrm form = Open(report))
+            {
+                Field<DateEdit>(form, "dateEdit_FromDate").DateTime = from;
+                Field<DateEdit>(form, "dateEdit_ToDate").DateTime = to;
+                Tick(form, "Tape", "TapeCode", tape);
+                GridDataRpt grid;
+                DataRow[] rows = View(form, out grid).Rows.Cast<DataRow>().ToArray();
+                grid.Close();
+                return rows;
+            }
+        }
+
+        [Fact]
+        public void The_advertising_and_priority_summary_counts_priority_spots_and_keeps_spots_outside_a_block_period()
+        {
+            ReportData data = ReportData.Shared;
+            DataRow[] rows = GridRows("BangTongKetQuangCaoVaViTriUT", data.Booking.Tape, ReportData.Month, ReportData.Month.GetLastDateOfMonth());
+            Assert.Equal(new[] { "A", "A", "B" }, rows.Select(r => (string)r["Vị trí"]).OrderBy(p => p));
+            Assert.All(rows, r => Assert.Equal((string)r["Vị trí"] == "B" ? 1 : 0, Convert.ToInt32(r["Spot ưu tiên"])));
+            Assert.All(rows, r => Assert.Equal(0, Convert.ToInt32(r["Spot trả trước"])));
+
+            DateTime day = new DateTime(2033, 3, 3);
+            BookingData outside = new BookingData(day, day);
+            TestDb.Exec("DELETE FROM BlockNames WHERE BlockID = (SELECT BlockID FROM SubBlock WHERE ID = @p0)", outside.CutID);
+            decimal price = 0, priority = 0, amount;
+            new UCBookCtrl(outside.NewSchedule()).BookASpot(outside.Cut, day, SpotPos.PosA, "A", ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
+            Assert.Single(GridRows("BangTongKetQuangCaoVaViTriUT", outside.Tape, day, day));
         }
 
         public static IEnumerable<object[]> GridReports()

@@ -478,7 +478,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     [dbo].[ToMoney]({12}, c.CS_ID, b.SP_GrossAmount, 0) as [Giá trị],
                     [dbo].[ToMoney]({12}, c.CS_ID, b.SP_GrossPriorityAmount, 0) as [Giá trị ưu tiên],
                     [dbo].[ToMoney]({12}, c.CS_ID, b.SP_GrossAmount + b.SP_GrossPriorityAmount, 0) as [Thành tiền],
-                     COUNT(b.SP_IsPriority) as [Spot ưu tiên], count(b.IsRepaird) as [Spot trả trước],
+                     SUM(case when b.SP_IsPriority = 1 then 1 else 0 end) as [Spot ưu tiên], SUM(case when b.IsRepaird = 1 then 1 else 0 end) as [Spot trả trước],
                     COUNT(b.SP_ID) as [Số spot], SUM(t.STD_Spot30Ratio) as [Số spot 30s],
                     b.SP_Position as [Vị trí], t.P_Name as [Sản phẩm],
                     t.T_Code as [Mã băng], ds.Name as [Buổi],  bl.BN_Name as [Block],
@@ -487,7 +487,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                 inner join vwTape t on b.BS_TapeID = t.T_ID
                 left join vwBlock bl on b.S_SubBlockID = bl.SB_ID and b.SP_BookDate between bl.BN_StartDate and bl.BN_EndDate
                 inner join Chanel ch on b.BS_ChanelID = ch.ID
-                inner join DaySession ds on bl.B_DaySessionID = ds.ID
+                left join DaySession ds on bl.B_DaySessionID = ds.ID
                 left join Block blockTaiTro on c.C_BlockID = blockTaiTro.ID
                     --where b.SP_IsBroadcast = 0 and b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}
                     where b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}

@@ -142,7 +142,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
      "AS [Số đầu kỳ],  [dbo].[ToMoney](" + UserID + ", c.CS_ID, SUM(case when b.SP_BookDate >= {0} THEN 1 ELSE 0 END * b.SP_Amount * (100 - dbo.GetDiscount(c.CS_Discount, b.P_Discount))/100*(100 - c.CS_BonusDiscount)/100), 0) " +
      "AS [Thực book trong kỳ],  [dbo].[ToMoney](" + UserID + ", c.CS_ID, c.CS_ExcludeValue/1000 - SUM(b.SP_Amount * (100 - dbo.GetDiscount(c.CS_Discount, b.P_Discount))/100*(100 - c.CS_BonusDiscount)/100), 0) as [Còn lại trao đổi], "
      + "[dbo].[ToMoney](" + UserID + ", c.CS_ID, c.CS_Value/1000 - SUM(b.SP_Amount * (100 - dbo.GetDiscount(c.CS_Discount, b.P_Discount))/100*(100 - c.CS_BonusDiscount)/100), 0) as [Còn lại điều khoản] "
-                          + "FROM dbo.vwBooking b INNER JOIN dbo.vwContract c ON b.BS_ContractSectionID = c.CS_ID INNER JOIN dbo.vwBlock bl ON b.S_SubBlockID = bl.SB_ID inner join vwTape t on b.BS_TapeID = t.T_ID  "
+                          + "FROM dbo.vwBooking b INNER JOIN dbo.vwContract c ON b.BS_ContractSectionID = c.CS_ID INNER JOIN dbo.vwBlock bl ON b.S_SubBlockID = bl.SB_ID and b.SP_BookDate between bl.BN_StartDate and bl.BN_EndDate inner join vwTape t on b.BS_TapeID = t.T_ID  "
                             + whereSql
                          + "GROUP BY b.SP_BookDate, c.C_SignSource, c.Cus_Name, c.C_ID,c.CS_ID, c.C_Code, c.CS_Code, c.CT_Name, c.CS_ExcludeValue, c.C_Content, c.CS_Value ";
                 return string.Format(viewSql, "'" + miDate + "'", GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
@@ -183,12 +183,12 @@ end as GrossGRP
 --,dbo.calPriorityPriceSpot(sp.ID) as [Giá ƯT(RateCard)]
 from GRP grp inner join Tape t on grp.TapeID = t.ID
 inner join ContractSection cs on grp.ContractSectionID = cs.ID --and cs.CType = 0
-inner join (select bs.ContractSectionID, bs.TapeID, MONTH(bs.ValidFrom) as [Month], count(sp.ID) as SpotNum from 
+inner join (select bs.ContractSectionID, bs.TapeID, YEAR(bs.ValidFrom) as [Year], MONTH(bs.ValidFrom) as [Month], count(sp.ID) as SpotNum from 
 BookScheduler bs 
 inner join Spot sp on sp.BookScheudlerID = bs.ID
 where sp.Status in (0, 1, 4)
-group by bs.ContractSectionID, bs.TapeID, MONTH(bs.ValidFrom)
-) CountSpots on CountSpots.ContractSectionID = cs.ID and CountSpots.TapeID = t.ID and CountSpots.[Month] = MONTH(grp.BookMonth)
+group by bs.ContractSectionID, bs.TapeID, YEAR(bs.ValidFrom), MONTH(bs.ValidFrom)
+) CountSpots on CountSpots.ContractSectionID = cs.ID and CountSpots.TapeID = t.ID and CountSpots.[Year] = YEAR(grp.BookMonth) and CountSpots.[Month] = MONTH(grp.BookMonth)
 inner join Contract ct on cs.ContractID = ct.ID
 inner join Customer cus on ct.CustomerID = cus.ID
 inner join Product p on t.ProductID = p.ID
@@ -224,7 +224,8 @@ select  c.Cus_PrintedName, c.Cus_Address, c.Cus_Phone, c.Cus_Fax, c.CS_Code, c.C
 	case when g.GPRP < g.MaxGRP then g.GPRP else g.MaxGRP end as GrossGRP, 
 		g.CPRP as CPRP,  (case when g.GPRP < g.MaxGRP then g.GPRP else g.MaxGRP end)*g.CPRP as GrossValue,t.STD_Spot30Ratio*g.GPRP as GRP30, e.Name as Emp 
     from vwContract c inner join vwBooking b on c.CS_ID = b.BS_ContractSectionID                               
-		inner join vwTape t on b.BS_TapeID = t.T_ID inner join GRP g on g.ContractSectionID = c.CS_ID and MONTH(g.BookMonth) = MONTH(b.SP_BookDate)
+		inner join vwTape t on b.BS_TapeID = t.T_ID inner join GRP g on g.ContractSectionID = c.CS_ID and YEAR(g.BookMonth) = YEAR(b.SP_BookDate) and MONTH(g.BookMonth) = MONTH(b.SP_BookDate)
+		left join vwBlock bl on b.S_SubBlockID = bl.SB_ID and b.SP_BookDate between bl.BN_StartDate and bl.BN_EndDate
 		inner join Employee e on e.ID = c.C_EmployeeID inner join (             
 		select contractsectionID, sum(gprp) as gprp from BookScheduler bsch group by contractsectionID) book on book.contractsectionID = c.CS_ID
 					where --c.C_CType = 1 

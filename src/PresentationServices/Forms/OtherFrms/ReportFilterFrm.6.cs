@@ -140,7 +140,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             inner join Product pd on pd.ID = t.P_ID
                         where b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {13} and {14} and {10} and {11}
                         group by c.C_Code, bl.SB_Name, c.CS_Discount, c.CS_BonusDiscount, c.CS_PriorityDiscount, b.P_Discount, b.P_PriorityDiscount, t.T_Name, t.T_Code, b.SP_BookDate, b.SP_GrossPriorityAmount, b.SP_GrossAmount, c.CS_ID,pd.Advertiser, t.T_Campaign, tp.[BrandName(BC)],b.SP_IsPriority,b.SpotFree,pd.CPKT,pd.Thue
-                        ) as t_old on t_old.C_Code = c.C_Code and t_old.SP_BookDate = b.SP_BookDate and t_old.T_Code = t.T_Code and t_old.SB_Name = bl.SB_Name
+                        ) as t_old on t_old.C_Code = c.C_Code and t_old.SP_BookDate = dateadd(year, -1, b.SP_BookDate) and t_old.T_Code = t.T_Code and t_old.SB_Name = bl.SB_Name
                         where b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}
                         group by c.C_Code, bl.SB_Name, c.CS_Discount, c.CS_BonusDiscount, c.CS_PriorityDiscount, b.P_Discount, b.P_PriorityDiscount, t.T_Name, t.T_Code, b.SP_BookDate, b.SP_GrossPriorityAmount, b.SP_GrossAmount, c.CS_ID,pd.Advertiser, t.T_Campaign, tp.[BrandName(BC)],b.SP_IsPriority,b.SpotFree,pd.CPKT,pd.Thue,t_old.[Thành tiền]
                         ";
@@ -177,7 +177,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             COUNT(b.SP_ID) as [Số kỳ] ,
                             [dbo].[ToMoney]({12}, c.CS_ID, dbo.GetDiscount(c.CS_Discount, b.P_Discount), 0) as [Chiết khấu],
                             [dbo].[ToMoney]({12}, c.CS_ID, c.CS_BonusDiscount, 0) as [Chiết khấu thưởng],
-                            [dbo].[ToMoney]({12}, c.CS_ID, (100.0 - dbo.GetDiscount(c.CS_Discount, b.P_Discount))/100.0*b.SP_Amount*(100 - c.CS_BonusDiscount)/100, 0) as [Đơn giá Offer],
+                            [dbo].[ToMoney]({12}, c.CS_ID, (100.0 - dbo.GetDiscount(c.CS_Discount, b.P_Discount))/100.0*b.SP_Amount*1000*(100 - c.CS_BonusDiscount)/100, 0) as [Đơn giá Offer],
                             [dbo].[ToMoney]({12}, c.CS_ID, COUNT(b.SP_ID)*(100.0 - dbo.GetDiscount(c.CS_Discount, b.P_Discount))/100.0*b.SP_GrossAmount*1000*(100 - c.CS_BonusDiscount)/100, 0) as [Thành tiền],
                             sum(case when b.SP_Position <> 'A' then 1 else 0 end) as [Số spot ƯT],
                             [dbo].[ToMoney]({12}, c.CS_ID, b.SP_PriorityAmount*1000.0, 0) as [Đơn giá ƯT],

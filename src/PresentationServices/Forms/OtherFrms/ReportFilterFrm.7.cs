@@ -656,7 +656,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     && source.Rows[k]["TapeCode"].ToString() == dt.Rows[rIndex]["TapeCode"].ToString()
                     && source.Rows[k]["CUT"].ToString() == dt.Rows[rIndex]["CUT"].ToString())
                 {
-                    for (int l = 1; l < 31; l++)
+                    for (int l = 1; l <= 31; l++)
                     {
                         string field = "date" + l;
                         dt.Rows[rIndex][field] = dt.Rows[rIndex][field].ToString() + source.Rows[k][field].ToString();

@@ -343,7 +343,7 @@ ORDER BY dp.StartTime ,
 
         public static DataSet GetTongketQC(DateTime from, DateTime to)
         {
-            string query = string.Format(@"SELECT  t.T_Code AS [TapeCode], 
+            string query = @"SELECT  t.T_Code AS [TapeCode], 
 			isnull(t.T_Duration,0)* Count(*) AS [Duration], 
 			Count(*) AS [SpotCount], 
 			SUM(b.SP_IsPriority) AS [PrioritySpot], 
@@ -353,11 +353,11 @@ ORDER BY dp.StartTime ,
 			--@FromDate As [Month]
 	FROM    dbo.vwBooking b INNER JOIN
 			dbo.vwTape t ON b.BS_TapeID = t.T_ID 
-	GROUP BY t.T_Name, t.T_Code, t.T_Duration	
-	--WHERE  b.SpotDate BETWEEN {0} AND {1} and b.Isstatus in (0,1,4)",from,to);
+	WHERE  b.SP_BookDate BETWEEN @FromDate AND @ToDate and b.SP_Status in (0,1,4)
+	GROUP BY t.T_Name, t.T_Code, t.T_Duration";
             DBAccess db = DBAccess.CreateInstance();
             DataSet ds = new DataSet();
-            db.ExecuteQuery(query, out ds);            
+            db.ExecuteQuery(query, out ds, new Dictionary<string, object> { { "@FromDate", from }, { "@ToDate", to } });            
             return ds;
         }
 

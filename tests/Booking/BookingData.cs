@@ -4,7 +4,10 @@ using System.IO;
 using System.IO.Compression;
 using System.Security;
 using System.Text;
+using TVAMS.BusinessServices.BusinessRuleServices;
+using TVAMS.BusinessServices.UCController;
 using TVAMS.Tests.BusinessServices;
+using TVAMS.UTIL;
 
 namespace TVAMS.Tests.Booking
 {
@@ -52,6 +55,15 @@ namespace TVAMS.Tests.Booking
         {
             return Rows.Insert("INSERT INTO BookScheduler (ID, Code, ChanelID, TapeID, ContractSectionID, ContractID, SpotCount) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
                 TestDb.NewCode("BS"), ChanelID, TapeID, SectionID, ContractID, spotCount);
+        }
+
+        /// <summary>Books a spot of the schedule in the CUT on the day at the position (A–E), at the rate card's price.</summary>
+        public void Book(Guid schedule, DateTime day, char pos)
+        {
+            UCBookCtrl ctrl = new UCBookCtrl(schedule);
+            decimal price, priority, amount; int order; decimal duration;
+            ctrl.GetPriceOfSpot(Cut, day, pos, out price, out priority, 0, out order, out duration);
+            ctrl.BookASpot(Cut, day, SpotPos.PosA + (pos - 'A'), pos.ToString(), ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
         }
 
         /// <summary>

@@ -102,10 +102,7 @@ namespace TVAMS.Tests.Reports
             {
                 Guid schedule = data.NewSchedule();
                 TestDb.Exec("UPDATE BookScheduler SET ValidFrom = @p1 WHERE ID = @p0", schedule, month);
-                UCBookCtrl ctrl = new UCBookCtrl(schedule);
-                decimal price, priority, amount; int order; decimal duration;
-                ctrl.GetPriceOfSpot(data.Cut, month.AddDays(4), 'A', out price, out priority, 0, out order, out duration);
-                ctrl.BookASpot(data.Cut, month.AddDays(4), SpotPos.PosA, "A", ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
+                data.Book(schedule, month.AddDays(4), 'A');
                 Rows.Insert("INSERT INTO GRP (ID, TapeID, ContractSectionID, BookMonth, RequestGRP, GPRP, CPRP, MaxGRP, PurchaseGRP) VALUES (@p0, @p1, @p2, @p3, 10, @p4, 1000, 12, 0)",
                     data.TapeID, data.SectionID, month, month.Year - 2032);
             }
@@ -150,10 +147,7 @@ namespace TVAMS.Tests.Reports
         {
             DateTime day = new DateTime(2033, 9, 9);
             BookingData data = new BookingData(day, day);
-            decimal price, priority, amount; int order; decimal duration;
-            UCBookCtrl ctrl = new UCBookCtrl(data.NewSchedule());
-            ctrl.GetPriceOfSpot(data.Cut, day, 'A', out price, out priority, 0, out order, out duration);
-            ctrl.BookASpot(data.Cut, day, SpotPos.PosA, "A", ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
+            data.Book(data.NewSchedule(), day, 'A');
             TestDb.Exec("UPDATE Spot SET Status = 2 WHERE SlotID IN (SELECT ID FROM Slot WHERE SubBlockID = @p0)", data.CutID);
             Guid promotion = Rows.Insert("INSERT INTO Promotion (ID, Code, Name, Discount, StartDate, EndDate) VALUES (@p0, @p1, @p1, 20, @p2, @p2)", TestDb.NewCode("KM"), day);
             Rows.Insert("INSERT INTO PromotionSection (ID, PromotionID, ContractSectionID) VALUES (@p0, @p1, @p2)", promotion, data.SectionID);

@@ -1,6 +1,4 @@
 using System;
-using TVAMS.BusinessServices.BusinessRuleServices;
-using TVAMS.BusinessServices.UCController;
 using TVAMS.Tests.Booking;
 using TVAMS.Tests.BusinessServices;
 using TVAMS.UTIL;
@@ -48,14 +46,9 @@ namespace TVAMS.Tests.Reports
             Guid schedule = Booking.NewSchedule();
             BookScheduler = TestDb.Query("SELECT Code FROM BookScheduler WHERE ID = @p0", schedule)[0][0];
             TestDb.Exec("UPDATE BookScheduler SET ValidFrom = @p1, ValidTo = @p2, Note = 'Ghi chú', RegisterDate = @p1 WHERE ID = @p0", schedule, Month, Month.GetLastDateOfMonth());
-            UCBookCtrl ctrl = new UCBookCtrl(schedule);
             foreach (int day in new[] { 2, 9, 16 })
                 foreach (char pos in day == 9 ? "AB" : "A")
-                {
-                    decimal price, priority, amount; int order; decimal duration;
-                    ctrl.GetPriceOfSpot(Booking.Cut, Month.AddDays(day - 1), pos, out price, out priority, 0, out order, out duration);
-                    ctrl.BookASpot(Booking.Cut, Month.AddDays(day - 1), pos == 'A' ? SpotPos.PosA : SpotPos.PosB, pos.ToString(), ref price, ref priority, out amount, 0, DateTimeUtil.FixedDate);
-                }
+                    Booking.Book(schedule, Month.AddDays(day - 1), pos);
             TestDb.Exec("UPDATE Spot SET BroadcastTime = ScheduleTime, IsBroadcast = 1, SpotFree = 0, PriorityFree = 0, Priority = 1, Policty = 0 WHERE BookScheudlerID = @p0", schedule);
             TestDb.Exec("UPDATE Spot SET Status = 2, IsBroadcast = 0 WHERE BookScheudlerID = @p0 AND BookDate = @p1", schedule, Month.AddDays(15));
             TestDb.Exec("UPDATE Spot SET IsBroadcast = 0 WHERE BookScheudlerID = @p0 AND BookDate = @p1", schedule, Month.AddDays(1));

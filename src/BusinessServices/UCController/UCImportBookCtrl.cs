@@ -44,8 +44,7 @@ namespace TVAMS.BusinessServices.UCController
             msg = "";
             ApplicationClass xls = new ApplicationClass();
             Microsoft.Office.Interop.Excel.Workbook wBook = null;
-            bool ok = false;
-            ok = true;
+            bool ok = true;
             try
             {
                 // The thread culture is set to en-US before opening; the sheet's month further down
@@ -76,28 +75,28 @@ namespace TVAMS.BusinessServices.UCController
             {
                 try
                 {
-                    int id_ad = 0;
+                    int dayOfMonth = 0;
 
-                    string spot_length_ad = "";
-                    string spot_cad = "";
+                    string cutName = "";
+                    string dayCell = "";
                     // Cells are read as 1-based arrays: in L5:AI5 column 1 is L (brand name) and
                     // column 21 is AF, whose value is looked up as the channel code.
                     Microsoft.Office.Interop.Excel.Range range = wSheet.get_Range("L5", "AI5");
                     Array values = (Array)range.Cells.get_Value(Type.Missing);
                     string brandName = Convert.ToString(values.GetValue(1, 1));
-                    string cuont_day = Convert.ToString(values.GetValue(1, 21));
+                    string channelCode = Convert.ToString(values.GetValue(1, 21));
 
-                    Microsoft.Office.Interop.Excel.Range range2 = wSheet.get_Range("T2", "Z2");
-                    Array values2 = (Array)range2.Cells.get_Value(Type.Missing);
-                    string programName = Convert.ToString(values2.GetValue(1, 1));
+                    Microsoft.Office.Interop.Excel.Range monthRange = wSheet.get_Range("T2", "Z2");
+                    Array monthValues = (Array)monthRange.Cells.get_Value(Type.Missing);
+                    string broadcastMonth = Convert.ToString(monthValues.GetValue(1, 1));
                     // Throws on an unparseable month cell, which sends control to the outer catch
                     // before anything is saved.
-                    Convert.ToDateTime(programName);
+                    Convert.ToDateTime(broadcastMonth);
 
                     // The cell is taken as MM/yyyy, e.g. "03/2024" gives month "03" and year
                     // "2024".
-                    string month = programName.Substring(0, 2);
-                    string year = programName.Substring(3, 4);
+                    string month = broadcastMonth.Substring(0, 2);
+                    string year = broadcastMonth.Substring(3, 4);
 
                     int month_count = 0;
                     string daysOfMonth = null;
@@ -116,7 +115,7 @@ namespace TVAMS.BusinessServices.UCController
 
                         DateTime.Parse(day.ToString(), CultureInfo.CurrentCulture);
 
-                        monthAndYear = programName;
+                        monthAndYear = broadcastMonth;
                         formatDayAndMonth = "01/" + monthAndYear;
                         DateTime dateTime = DateTime.ParseExact(formatDayAndMonth, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                         formatDayAndMonth = string.Format("{0:dd/MM/yyyy}", dateTime);
@@ -139,17 +138,17 @@ namespace TVAMS.BusinessServices.UCController
                         return false;
                     }
 
-                    Microsoft.Office.Interop.Excel.Range range3 = wSheet.get_Range("M4", "AG4");
-                    Array values3 = (Array)range3.Cells.get_Value(Type.Missing);
-                    string broadCastDate = Convert.ToString(values3.GetValue(1, 1)).ToUpper();
+                    Microsoft.Office.Interop.Excel.Range sectionRange = wSheet.get_Range("M4", "AG4");
+                    Array sectionValues = (Array)sectionRange.Cells.get_Value(Type.Missing);
+                    string broadCastDate = Convert.ToString(sectionValues.GetValue(1, 1)).ToUpper();
 
                     // Vì có sự thay đổi cột dữ liệu trong template import,
                     // Nên hệ thống sẽ tự động xác định bản tin nào thuộc contract rule 
-                    string contract_Code = Convert.ToString(values3.GetValue(1, 14)).ToUpper();
+                    string contract_Code = Convert.ToString(sectionValues.GetValue(1, 14)).ToUpper();
 
-                    Microsoft.Office.Interop.Excel.Range range4 = wSheet.get_Range("X7", "AA7");
-                    Array values4 = (Array)range4.Cells.get_Value(Type.Missing);
-                    string tapeName = Convert.ToString(values4.GetValue(1, 1)).ToUpper();
+                    Microsoft.Office.Interop.Excel.Range tapeRange = wSheet.get_Range("X7", "AA7");
+                    Array tapeValues = (Array)tapeRange.Cells.get_Value(Type.Missing);
+                    string tapeName = Convert.ToString(tapeValues.GetValue(1, 1)).ToUpper();
 
 
                     // Each lookup below stops the import with its own message; the chain goes
@@ -179,10 +178,10 @@ namespace TVAMS.BusinessServices.UCController
                         msg = string.Format("Không tìm thấy băng hình [{0}] trong hệ thống, vui lòng kiểm tra lại dữ liệu import phần Tape Code", tapeName);
                         return false;
                     }
-                    ChanelDTO cnl = Chanel.GetChanelByCode(cuont_day);
+                    ChanelDTO cnl = Chanel.GetChanelByCode(channelCode);
                     if (cnl == null)
                     {
-                        msg = string.Format("Không tìm thấy kênh phát sóng [{0}] trong hệ thống, vui lòng kiểm tra lại dữ liệu import phần kênh", cuont_day);
+                        msg = string.Format("Không tìm thấy kênh phát sóng [{0}] trong hệ thống, vui lòng kiểm tra lại dữ liệu import phần kênh", channelCode);
                         return false;
                     }
                     string schedule_code = BookScheduler.GetCode(cusdto.Code, brandName);
@@ -217,14 +216,14 @@ namespace TVAMS.BusinessServices.UCController
                     sDTO.Note = "";
                     sDTO.SpotCount = 0;
                     sDTO.UserID = appUserDTO.ID;
-                    BookScheduler g = new BookScheduler(sDTO);
+                    BookScheduler scheduler = new BookScheduler(sDTO);
                     // Nothing is booked unless the schedule row is saved first, because UCBookCtrl
                     // is bound to its ID.
-                    if (!g.Save())
+                    if (!scheduler.Save())
                     {
-                        for (int i = 0; i < g.ValidationErrors.Count; i++)
+                        for (int i = 0; i < scheduler.ValidationErrors.Count; i++)
                         {
-                            msg += g.ValidationErrors[i];
+                            msg += scheduler.ValidationErrors[i];
                         }
                         return false;
                     }
@@ -268,41 +267,41 @@ namespace TVAMS.BusinessServices.UCController
                             (((Microsoft.Office.Interop.Excel.Range)wSheet.Cells[i, 4]).Value2 != null);
                             i++)
                     {
-                        Microsoft.Office.Interop.Excel.Range range1 = wSheet.get_Range(startColumn + i.ToString(), endColumn + i.ToString());
-                        Array values1 = (Array)range1.Cells.get_Value(Type.Missing);
+                        Microsoft.Office.Interop.Excel.Range spotRowRange = wSheet.get_Range(startColumn + i.ToString(), endColumn + i.ToString());
+                        Array spotRowValues = (Array)spotRowRange.Cells.get_Value(Type.Missing);
                         // Column D holds the CUT name; a CUT not found as a sub-block is still
                         // reported per cell, but never booked.
-                        spot_length_ad = Convert.ToString(values1.GetValue(1, 4)).ToUpper();
-                        spot_cad = Convert.ToString(values1.GetValue(1, 7));
+                        cutName = Convert.ToString(spotRowValues.GetValue(1, 4)).ToUpper();
+                        dayCell = Convert.ToString(spotRowValues.GetValue(1, 7));
 
-                        bool allowToBook = SubBlock.GetSubBlockByName(spot_length_ad) != null;
+                        bool allowToBook = SubBlock.GetSubBlockByName(cutName) != null;
 
                         // BEGIN: NGÀY - BEGIN Ngày
-                        for (id_ad = 1; id_ad < (month_count + 1); id_ad++)
+                        for (dayOfMonth = 1; dayOfMonth < (month_count + 1); dayOfMonth++)
                         {
                             // Day n is read from array index n + 7, i.e. column H for day 1.
-                            spot_cad = Convert.ToString(values1.GetValue(1, id_ad + 7)).ToUpper();
-                            DateTime dt = new DateTime(fromDate.Year, fromDate.Month, id_ad);
+                            dayCell = Convert.ToString(spotRowValues.GetValue(1, dayOfMonth + 7)).ToUpper();
+                            DateTime dt = new DateTime(fromDate.Year, fromDate.Month, dayOfMonth);
                             // BEGIN:SPOT - BEGIN Spot
                             decimal hour = 0M, min = 0M;
-                            if (!string.IsNullOrEmpty(spot_cad))
+                            if (!string.IsNullOrEmpty(dayCell))
                             {
                                 // Every character in a day cell is one spot, so "AB" books two
                                 // spots that day.
-                                foreach (char c_spotPos in spot_cad)
+                                foreach (char c_spotPos in dayCell)
                                 {
                                     // The letter is the position: A for a normal spot, B to E for
                                     // priority positions; any other character books nothing.
                                     SpotPos spotPos = c_spotPos >= 'A' && c_spotPos <= 'E' ? SpotPos.PosA + (c_spotPos - 'A') : SpotPos.None;
                                     decimal amount;
-                                    if (c_spotPos != 'A' && string.IsNullOrEmpty(spot_cad))
+                                    if (c_spotPos != 'A' && string.IsNullOrEmpty(dayCell))
                                     {
-                                        spot_cad = c_spotPos.ToString();
+                                        dayCell = c_spotPos.ToString();
                                     }
-                                    if (spotPos != SpotPos.None && ctrl.ExistSlot(spot_length_ad, dt))
+                                    if (spotPos != SpotPos.None && ctrl.ExistSlot(cutName, dt))
                                     {
                                         int blockID = 0; decimal blockDuration = 0;
-                                        ctrl.GetPriceOfSpot(spot_length_ad, dt, c_spotPos, out hour, out min, 0, out blockID, out blockDuration);
+                                        ctrl.GetPriceOfSpot(cutName, dt, c_spotPos, out hour, out min, 0, out blockID, out blockDuration);
                                         bool cont = allowToBook;
 
                                         // check available time
@@ -312,7 +311,7 @@ namespace TVAMS.BusinessServices.UCController
                                             msg = string.Format("Thời gian book của spot nhỏ hơn thời gian hiện tại");
                                         }
                                         else
-                                            if (ctrl.IsOverBookTime(spot_length_ad, dt, hour, min, ref msg))
+                                            if (ctrl.IsOverBookTime(cutName, dt, hour, min, ref msg))
                                             {
                                                 cont = XtraMessageBox.Show(msg, "Cho phép book book tiếp?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
                                             }
@@ -320,22 +319,22 @@ namespace TVAMS.BusinessServices.UCController
                                         if (cont)
                                         {
                                             // BEGIN: SPOTID - BEGIN Spot
-                                            if (ctrl.BookASpot(spot_length_ad, dt, spotPos, spot_cad, ref hour, ref min,
+                                            if (ctrl.BookASpot(cutName, dt, spotPos, dayCell, ref hour, ref min,
                                                         out amount, 0, DateTimeUtil.FixedDate))
                                             {
-                                                sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}: --> Nhập thành công.", spot_length_ad, dt, Spot.PostionToChar(spotPos)));
+                                                sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}: --> Nhập thành công.", cutName, dt, Spot.PostionToChar(spotPos)));
                                                 spots++;
                                             }
                                             else
                                             {
-                                                sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: không book được spot.", spot_length_ad, dt, Spot.PostionToChar(spotPos)));
+                                                sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: không book được spot.", cutName, dt, Spot.PostionToChar(spotPos)));
                                                 broken_spots++;
                                             }
                                             // END: SPOTID-END Spot
                                         }
                                         else
                                         {
-                                            sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: {3}.", spot_length_ad, dt, Spot.PostionToChar(spotPos), msg));
+                                            sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: {3}.", cutName, dt, Spot.PostionToChar(spotPos), msg));
                                             broken_spots++;
                                         }
 
@@ -345,15 +344,15 @@ namespace TVAMS.BusinessServices.UCController
 
                                         if (!allowToBook)
                                         {
-                                            msg = string.Format("không tồn tại CUT: {0}", spot_length_ad);
+                                            msg = string.Format("không tồn tại CUT: {0}", cutName);
                                         }
                                         else
                                         {
-                                            msg = string.Format("CUT: {0} không cho phép book vào ngày {1:dd/MM/yyyy}", spot_length_ad, dt);
+                                            msg = string.Format("CUT: {0} không cho phép book vào ngày {1:dd/MM/yyyy}", cutName, dt);
                                         }
                                         sBuilder.AppendLine(msg);
 
-                                        sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: {3}.", spot_length_ad, dt, Spot.PostionToChar(spotPos), msg));
+                                        sBuilder.AppendLine(string.Format("\r\nspot [CUT: {0}, ngày: {1:dd/MM/yyyy}, vị trí: {2}]: Lỗi: {3}.", cutName, dt, Spot.PostionToChar(spotPos), msg));
                                         // Cells on days with no slot for this CUT, or with an
                                         // unknown CUT, are counted as errors.
                                         broken_spots++; // Số spot bị lỗi hoặc do không tồn tại CUT hoặc do book lỗi trùng lặp vị trí

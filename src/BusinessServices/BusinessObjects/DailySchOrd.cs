@@ -117,12 +117,12 @@ namespace TVAMS.BusinessServices.BusinessObjects
             {
                 DataTranslationServices.DT.DailySchOrdDT.GetDailySch(chanel, date.ToString(), out table);
             }
-            string[][] _table4;
-            string[][] _table5;
+            string[][] priorityRows;
+            string[][] earlyPriorityRows;
             // Both priority lists hold one row per priority spot, keyed in column 0 by book
             // scheduler ID.
-            DataTranslationServices.DT.BookSchedulerDT.getSpotUT(out _table4);
-            DataTranslationServices.DT.BookSchedulerDT.getSpotUTF(out _table5);
+            DataTranslationServices.DT.BookSchedulerDT.getSpotUT(out priorityRows);
+            DataTranslationServices.DT.BookSchedulerDT.getSpotUTF(out earlyPriorityRows);
             if (table != null)
             {
                 for (int i = 0; i < table.Length; i++)
@@ -132,19 +132,19 @@ namespace TVAMS.BusinessServices.BusinessObjects
                     // Zero is written first so rows without any priority spot still carry a count.
                     table[i][34] = utCount.ToString();
                     table[i][35] = utfCount.ToString();
-                    for (int k = 0; k < _table4.Length; k++)
+                    for (int k = 0; k < priorityRows.Length; k++)
                     {
                         // Each match with this row's book scheduler ID in column 32 adds one, so
                         // the columns hold counts, not flags.
-                        if (table[i][32].ToString() == _table4[k][0].ToString())
+                        if (table[i][32].ToString() == priorityRows[k][0].ToString())
                         {
                             utCount += 1;
                             table[i][34] = utCount.ToString();//số lượng sport ưu tiên phân bổ cho 1 booking.
                         }
                     }
-                    for (int k = 0; k < _table5.Length; k++)
+                    for (int k = 0; k < earlyPriorityRows.Length; k++)
                     {
-                        if (table[i][32].ToString() == _table5[k][0].ToString())
+                        if (table[i][32].ToString() == earlyPriorityRows[k][0].ToString())
                         {
                             utfCount += 1;
                             table[i][35] = utfCount.ToString();//số lượng sport về trước ưu tiên phân bổ cho 1 booking.

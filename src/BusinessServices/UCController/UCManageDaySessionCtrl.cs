@@ -33,11 +33,11 @@ namespace TVAMS.BusinessServices.UCController
 
         public override bool Delete(Guid SelectedID)
         {
-            string errorMassage = "";
-            if (Equals(false, BusinessRuleServices.DaySession.DeleteByID(SelectedID, ref errorMassage)))
+            string errorMessage = "";
+            if (!BusinessRuleServices.DaySession.DeleteByID(SelectedID, ref errorMessage))
             {
                 _validationErrors.Clear();
-                _validationErrors.Add(errorMassage);
+                _validationErrors.Add(errorMessage);
                 return false;
             }
             return true;
@@ -81,8 +81,8 @@ namespace TVAMS.BusinessServices.UCController
 
         public override string GetFullCode(string txt)
         {
-            DaySessionDTO dTO = BusinessRuleServices.DaySession.Search(txt) as DaySessionDTO;
-            return (dTO != null) ? ObjectModel.ToCode(dTO.Code, dTO.Name) : "";
+            DaySessionDTO dto = BusinessRuleServices.DaySession.Search(txt) as DaySessionDTO;
+            return (dto != null) ? ObjectModel.ToCode(dto.Code, dto.Name) : "";
         }
     }
 }

@@ -94,8 +94,7 @@ namespace TVAMS.BusinessServices.UCController
             IList<SubBlockDTO> subBlocks = SubBlock.GetSubBlockByBlockID(block.ID);
             for (int i = 0; i < subBlocks.Count; i++)
             {
-                IList<SlotDTO> slots = new List<SlotDTO>();
-                slots = Slot.GetSlotBySubBlock(subBlocks[i].ID);
+                IList<SlotDTO> slots = Slot.GetSlotBySubBlock(subBlocks[i].ID);
                 for (int j = 0; j < slots.Count; j++)
                 {
                     if (slots[j].StartDate == _currSlot.StartDate && slots[j].EndDate == _currSlot.EndDate)
@@ -200,7 +199,7 @@ namespace TVAMS.BusinessServices.UCController
             IList<SpotDTO> spots = Spot.GetSpotBySlot(slot.ID);
 
 
-            int num = 0;
+            int movedSpots = 0;
             for (int i = 0; i < spots.Count; i++)
             {
                 // Both ends inclusive. Spots after to go to the copy for the days after to, when
@@ -215,12 +214,12 @@ namespace TVAMS.BusinessServices.UCController
                         return false;
                     }
                     if (spots[i].BookDate <= to)
-                        num++;
+                        movedSpots++;
                 }
             }
 
             global::DataAccessServices.DBAccess.CommitTrans();
-            msg = String.Format("Slot mới đã được tạo, có thời gian hiệu lực từ {0:dd/MM/yyyy} đến {1:dd/MM/yyyy}. {2} spot đã được chuyển từ spot cũ qua spot vừa được tạo", from, to, num);
+            msg = String.Format("Slot mới đã được tạo, có thời gian hiệu lực từ {0:dd/MM/yyyy} đến {1:dd/MM/yyyy}. {2} spot đã được chuyển từ spot cũ qua spot vừa được tạo", from, to, movedSpots);
             return true;
 
         }

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace TVAMS.Configurations
 {
-    class configtencongty : Config
+    class ConfigTenCongTy : Config
     {
 
         #region config properties
@@ -49,7 +49,7 @@ namespace TVAMS.Configurations
         [Category("Tên công ty")]
         [DisplayName("Tên")]
         [Description("Tên")]
-        public string Depart1
+        public string CompanyName
         {
             get { return _TENCONGTY1; }
             set { _TENCONGTY1 = value; }
@@ -62,7 +62,7 @@ namespace TVAMS.Configurations
         [Category("Tên công ty")]
         [Description("Tên viết tắt")]
 
-        public string Sign1
+        public string ShortName
         {
             get { return _TENCONGTYVT1; }
             set { _TENCONGTYVT1 = value; }
@@ -73,8 +73,8 @@ namespace TVAMS.Configurations
 
         #region settings
 
-        private static configtencongty _settings = new configtencongty();
-        public static configtencongty Settings { get { return _settings; } }
+        private static ConfigTenCongTy _settings = new ConfigTenCongTy();
+        public static ConfigTenCongTy Settings { get { return _settings; } }
         #endregion settings
     }
 }

@@ -27,7 +27,7 @@ namespace TVAMS.Tests.Configurations
         [Theory]
         [InlineData("Booking Rules", "MaxSpotsOfATapeInADay", "MaxSpotsOfATapeInADay", 5)]
         [InlineData("Cấu hình Chữ Ký CNFS", "Name2", "NameSignatureCCNFS", "Nguyễn Văn A")]
-        [InlineData("Cấu hình tên công ty", "Depart1", "TENCONGTY1", "Công ty Truyền hình")]
+        [InlineData("Cấu hình tên công ty", "CompanyName", "TENCONGTY1", "Công ty Truyền hình")]
         public void A_setting_saved_in_the_window_shows_again_when_it_reopens(string configName, string property, string key, object value)
         {
             object settings;

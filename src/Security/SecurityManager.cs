@@ -151,7 +151,7 @@ namespace TVAMS.Security
 			return new Permission(create, read, update, delete, reject);
 		}
 
-		public static bool getPermissionpiPrice(Guid iduser)
+		public static bool GetPricePermission(Guid ownerUserID)
 		{
             string username = TVAMSContext.GetCurrentUsername();
             Guid UserID = ((AppUserDTO)AppUser.GetUserByUserName(username)).ID;
@@ -167,18 +167,18 @@ namespace TVAMS.Security
             }
             IList<PermissionDTO> lstPermissions = PermissionServices.GetPermissionByUserWithRes(UserID, ResourceID);//get permission by UserID & ResourceID
             PermissionDTO permission=PermissionServices.GetPermissionByUserID(UserID, ResourceID);
-             IList<GroupDTO> grs = new List<GroupDTO>();
+             IList<GroupDTO> ownerGroups = new List<GroupDTO>();
              if (lstPermissions.Count > 0)
             {
-               grs = Group.GetGroupsByUser(iduser);
-               List<string> codeGroups=new List<string>();
-               if (grs.Count > 0)
+               ownerGroups = Group.GetGroupsByUser(ownerUserID);
+               List<string> ownerSalesGroups=new List<string>();
+               if (ownerGroups.Count > 0)
                {
-                 for (int i = 0; i < grs.Count; i++)
+                 for (int i = 0; i < ownerGroups.Count; i++)
                   {
-                     if (grs[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
+                     if (ownerGroups[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
                     {
-                      codeGroups.Add(grs[i].Code);
+                      ownerSalesGroups.Add(ownerGroups[i].Code);
                     }
                    
                   }
@@ -188,22 +188,22 @@ namespace TVAMS.Security
                    return true;
                }
  
-               IList<GroupDTO> grs1 = Group.GetGroupsByUser(UserID);
-               if (grs1.Count > 0) 
-                    for (int i = 0; i < grs1.Count; i++)
+               IList<GroupDTO> userGroups = Group.GetGroupsByUser(UserID);
+               if (userGroups.Count > 0) 
+                    for (int i = 0; i < userGroups.Count; i++)
                   {
-                      if (grs1[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
+                      if (userGroups[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
                       {
-                        for (int j = 0; j < codeGroups.Count; j++)
+                        for (int j = 0; j < ownerSalesGroups.Count; j++)
                        {
-                        if (codeGroups[j] == grs1[i].Code)
+                        if (ownerSalesGroups[j] == userGroups[i].Code)
                         return true;
                        }
                       }   
                   }
-               for (int i = 0; i < grs1.Count; i++)
+               for (int i = 0; i < userGroups.Count; i++)
                {
-                       if (grs1[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
+                       if (userGroups[i].Code.StartsWith("SALES-", StringComparison.Ordinal))
                       {
                            return false;
                       }
@@ -212,7 +212,7 @@ namespace TVAMS.Security
 
             if (permission != null)
             {
-                if (iduser == UserID)
+                if (ownerUserID == UserID)
                 {
                     return true;
                 }

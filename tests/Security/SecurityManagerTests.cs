@@ -110,7 +110,7 @@ namespace TVAMS.Tests.Security
         }
 
         [Fact]
-        public void GetPermissionpiPrice_compares_the_sales_groups_of_the_user_and_the_owner()
+        public void GetPricePermission_compares_the_sales_groups_of_the_user_and_the_owner()
         {
             if (TestDb.Query("SELECT ID FROM Resource WHERE Code = 'DenyGetPrice'").Length == 0)
                 TestDb.NewResource("DenyGetPrice");
@@ -121,8 +121,8 @@ namespace TVAMS.Tests.Security
             TestDb.NewGroup(TestDb.NewCode("SALES-"), stranger.ID);
             TestDb.SignIn(user);
 
-            Assert.True(SecurityManager.getPermissionpiPrice(colleague.ID));
-            Assert.False(SecurityManager.getPermissionpiPrice(stranger.ID));
+            Assert.True(SecurityManager.GetPricePermission(colleague.ID));
+            Assert.False(SecurityManager.GetPricePermission(stranger.ID));
         }
 
         [Fact]

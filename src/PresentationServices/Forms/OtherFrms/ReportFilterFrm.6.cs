@@ -162,7 +162,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                SecurityManager.getPermissionpiPrice(Guid.Empty);
+                SecurityManager.GetPricePermission(Guid.Empty);
                 string sql = @"select
 		                    year(b.SP_BookDate) AS [Năm], 
                             month(b.SP_BookDate) AS [Tháng], 

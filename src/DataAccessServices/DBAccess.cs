@@ -104,14 +104,13 @@ namespace DataAccessServices
                     // one. Parts 0, 1, 3, 4 and 5 must be server, catalog, user, password and
                     // mirror, otherwise the wrong values are swapped in. The mirror becomes the
                     // Data Source, and the old server the Failover Partner.
-                    string prevConnectionString = _connectionString;
-                    string[] Strings = prevConnectionString.Split(';');
-                    _server = GetValue(Strings[0]);
-                    string _databaseName = GetValue(Strings[1]);
-                    string _userName = GetValue(Strings[3]);
-                    string _pssw = GetValue(Strings[4]);
-                    mirror = GetValue(Strings[5]);
-                    _connectionString = string.Format("Data Source={0};Initial Catalog={1};Persist Security Info=True;User ID={2};Password={3};Failover Partner={4}", mirror, _databaseName, _userName, _pssw, _server);
+                    string[] parts = _connectionString.Split(';');
+                    _server = GetValue(parts[0]);
+                    string databaseName = GetValue(parts[1]);
+                    string userName = GetValue(parts[3]);
+                    string password = GetValue(parts[4]);
+                    mirror = GetValue(parts[5]);
+                    _connectionString = string.Format("Data Source={0};Initial Catalog={1};Persist Security Info=True;User ID={2};Password={3};Failover Partner={4}", mirror, databaseName, userName, password, _server);
                     _dataProvider.SetConnectionString(_connectionString);
 
                     _dataProvider.ReOpenConnection();
@@ -180,8 +179,7 @@ namespace DataAccessServices
             // leaves no provider selected.
             if (_connectionString == null || _connectionString.Length <= 0)
             {
-                Exception ex = new Exception("Can not get the connection string");
-                throw ex;
+                throw new Exception("Can not get the connection string");
             }
         }
         public static void StopDB()

@@ -142,7 +142,7 @@ namespace TVAMS.DataTranslationServices.DT
             // {0} is the channel, {1} the start date and {2} the end date.
             qrG = string.Format(qrG, DBVar.EscByVarType(chanel, DBVar.Type.DBString),
                 DBVar.EscByVarType(StartDate, DBVar.Type.DBDateTime), DBVar.EscByVarType(EndDate, DBVar.Type.DBDateTime));
-            System.Data.DataSet ds = new DataSet();
+            System.Data.DataSet ds;
             // The result of ExecuteQuery is ignored, so the caller gets whatever DataSet the
             // provider assigned to ds.
             _dBProvider.ExecuteQuery(qrG, out ds);

@@ -45,8 +45,7 @@ namespace TVAMS.DataTranslationServices.DataTranslationObjects
           {
               DataInfosysDTO oX = (DataInfosysDTO)obj1;
               DataInfosysDTO oY = (DataInfosysDTO)obj2;
-              int i = 0;
-              i = oX.Date.CompareTo(oY.Date);
+              int i = oX.Date.CompareTo(oY.Date);
               if (i != 0)
               {
                   return i;

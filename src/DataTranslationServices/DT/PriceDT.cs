@@ -33,7 +33,7 @@ namespace TVAMS.DataTranslationServices.DT
                 case CODE: return DBVar.EscByVarType(value, DBVar.Type.DBString);
                 case NAME: return DBVar.EscByVarType(value, DBVar.Type.DBString);
                 case STATUS: return DBVar.EscByVarType(value, DBVar.Type.DBInt16);
-                case DESCRIPTION: return DBVar.EscByVarType(value, DBVar.Type.DBString, DBVar.DBNull.Able);;
+                case DESCRIPTION: return DBVar.EscByVarType(value, DBVar.Type.DBString, DBVar.DBNull.Able);
             }
             return null;
         }
@@ -69,7 +69,7 @@ namespace TVAMS.DataTranslationServices.DT
             // field list to be inserted:
             sql += string.Format("{0}, {1}, {2}, {3}, {4}", ID, CODE, NAME, STATUS, DESCRIPTION);
             // value list to be inserted:
-            sql += ") VALUES (" + string.Format("{0}, {1}, {2}, {3}, {4}", EcsField(ID, data[0]), EcsField(CODE, data[1]), EcsField(NAME, data[2]), EcsField(STATUS, data[3]), EcsField(DESCRIPTION, data[4])); ;
+            sql += ") VALUES (" + string.Format("{0}, {1}, {2}, {3}, {4}", EcsField(ID, data[0]), EcsField(CODE, data[1]), EcsField(NAME, data[2]), EcsField(STATUS, data[3]), EcsField(DESCRIPTION, data[4]));
             sql += ")";
             return _dBProvider.DAQuery(sql);
         }

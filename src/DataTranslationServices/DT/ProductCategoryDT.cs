@@ -71,7 +71,7 @@ namespace TVAMS.DataTranslationServices.DT
             // field list to be inserted:
             sql += string.Format("{0}, {1}, {2}, {3}", ID, CODE, NAME, DESCIPTION);
             // value list to be inserted:
-            sql += ") VALUES (" + string.Format("{0}, {1}, {2}, {3}", EcsField(ID, data[0]), EcsField(CODE, data[1]), EcsField(NAME, data[2]), EcsField(DESCIPTION, data[3])); ;
+            sql += ") VALUES (" + string.Format("{0}, {1}, {2}, {3}", EcsField(ID, data[0]), EcsField(CODE, data[1]), EcsField(NAME, data[2]), EcsField(DESCIPTION, data[3]));
             sql += ")";
             return _dBProvider.DAQuery(sql);
         }

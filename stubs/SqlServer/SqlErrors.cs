@@ -36,7 +36,7 @@ namespace SqlServerStandIn
             return 0;
         }
 
-        // SqlException has no public constructor: build it the way SqlClient does (OUTSIDE.md §13).
+        // SqlException has no public constructor: build it the way SqlClient does.
         public static SqlException Create(Exception e, string server)
         {
             object errors = typeof(SqlErrorCollection).GetConstructor(Internal, null, Type.EmptyTypes, null).Invoke(null);

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (System.Data.SqlClient) that passes the program's T-SQL to PostgreSQL through Npgsql:
-// a command whose T-SQL text is rewritten (SQL.md §2, R1-R6) right before an NpgsqlCommand runs it.
+// a command whose T-SQL text is rewritten (TSqlTranslator) right before an NpgsqlCommand runs it.
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -61,7 +61,7 @@ namespace SqlServerStandIn
             catch (NpgsqlException e) when (SqlErrors.Number(e) != 0) { throw SqlErrors.Create(e, _connection == null ? null : _connection.DataSource); }
         }
 
-        // COUNT and SUM come back as bigint; SQL Server gives int (D22).
+        // COUNT and SUM come back as bigint; SQL Server gives int.
         public override object ExecuteScalar()
         {
             try
@@ -81,7 +81,7 @@ namespace SqlServerStandIn
 
         // Translates the text and copies the parameters. Strings go untyped so that the server
         // types them from context (citext stays case-insensitive, uuid and timestamp columns accept
-        // them); bool goes as smallint 0/1, the type of the bit columns (D20).
+        // them); bool goes as smallint 0/1, the type of the bit columns.
         private void Bind()
         {
             _inner.CommandText = CommandType == CommandType.Text ? TSqlTranslator.Translate(CommandText) : CommandText;

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (System.Data.SqlClient) that passes the program's T-SQL to PostgreSQL through Npgsql:
-// a data adapter whose filled tables look as SQL Server would give them (SQL.md D4, D22).
+// a data adapter whose filled tables look as SQL Server would give them.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -36,7 +36,7 @@ namespace SqlServerStandIn
 
         private static void Reshape(DataTable table, Func<string, string> spelling)
         {
-            // D22: Int64 columns become Int32 (a new column, since a filled column can't change type).
+            // Int64 columns become Int32 (a new column, since a filled column can't change type).
             for (int i = 0; i < table.Columns.Count; i++)
             {
                 DataColumn old = table.Columns[i];
@@ -56,7 +56,7 @@ namespace SqlServerStandIn
                 col.ColumnName = name;
                 col.SetOrdinal(i);
             }
-            // D4: names take the spelling of the query text (PostgreSQL folds unquoted names to lower case).
+            // Names take the spelling of the query text (PostgreSQL folds unquoted names to lower case).
             foreach (DataColumn col in table.Columns)
             {
                 string target = spelling(col.ColumnName);

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (System.Data.SqlClient) that passes the program's T-SQL to PostgreSQL through Npgsql:
-// the text rewrites R1-R6 of SQL.md §2, and the spellings used to restore result column names (D4).
+// the text rewrites PostgreSQL can't do on its side, and the spellings used to restore result column names.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -20,7 +20,7 @@ namespace SqlServerStandIn
 
         private static readonly Regex SimpleName = new Regex("^[A-Za-z0-9_]+$");
 
-        // R1: strings '…' and N'…' ('' escapes), [names] (]] escapes), "names", -- and /* */
+        // Tokens: strings '…' and N'…' ('' escapes), [names] (]] escapes), "names", -- and /* */
         // comments, identifiers (also @var, #tmp), numbers, whitespace runs, single other chars.
         private static List<Token> Tokenize(string sql)
         {
@@ -133,10 +133,10 @@ namespace SqlServerStandIn
                 Token tok = t[i];
                 switch (tok.Kind)
                 {
-                    case Kind.String: // R2
+                    case Kind.String: // N'x' -> 'x'
                         sb.Append(tok.Value);
                         break;
-                    case Kind.Bracket: // R3
+                    case Kind.Bracket: // [Simple_1] -> "simple_1", any other [...] -> "..."
                         sb.Append('"')
                           .Append(SimpleName.IsMatch(tok.Value) ? tok.Value.ToLowerInvariant() : tok.Value.Replace("\"", "\"\""))
                           .Append('"');
@@ -145,13 +145,13 @@ namespace SqlServerStandIn
                         int end, arg;
                         if (string.Equals(tok.Text, "master", StringComparison.OrdinalIgnoreCase)
                             && Is(t, i + 1, Kind.Punct, ".") && Is(t, i + 2, Kind.Punct, ".")
-                            && Is(t, i + 3, Kind.Ident, "spt_values")) // R4
+                            && Is(t, i + 3, Kind.Ident, "spt_values")) // master..spt_values -> master.spt_values
                         {
                             sb.Append(tok.Text).Append('.').Append(t[i + 3].Text);
                             i += 3;
                         }
                         else if (string.Equals(tok.Text, "CONVERT", StringComparison.OrdinalIgnoreCase)
-                                 && (end = MatchConvert(t, i, out arg)) > 0) // R5
+                                 && (end = MatchConvert(t, i, out arg)) > 0) // CONVERT(varchar(n), -> convert_varchar(n,
                         {
                             sb.Append("convert_varchar(").Append(t[arg].Text).Append(',');
                             i = end;
@@ -159,7 +159,7 @@ namespace SqlServerStandIn
                         else if ((string.Equals(tok.Text, "DATEADD", StringComparison.OrdinalIgnoreCase)
                                   || string.Equals(tok.Text, "DATEDIFF", StringComparison.OrdinalIgnoreCase)
                                   || string.Equals(tok.Text, "DATEPART", StringComparison.OrdinalIgnoreCase))
-                                 && (end = MatchDatePart(t, i, out arg)) > 0) // R6
+                                 && (end = MatchDatePart(t, i, out arg)) > 0) // DATEADD(part, -> dateadd('part',
                         {
                             sb.Append(tok.Text.ToLowerInvariant()).Append("('").Append(t[arg].Text).Append("',");
                             i = end;
@@ -206,7 +206,7 @@ namespace SqlServerStandIn
             return Is(t, p, Kind.Punct, ",") ? p : -1;
         }
 
-        // D4: for a result column name, the spelling it has in the query text, or null to keep it.
+        // For a result column name, the spelling it has in the query text, or null to keep it.
         // Identifiers and bracketed names count, compared ignoring case. A name that follows AS wins;
         // otherwise a column already spelled like some token stays, else the first spelling is used.
         // A name the adapter made unique with a number ("x1") keeps the number.

@@ -68,7 +68,7 @@ namespace SqlServerStandIn
             {
                 Bind();
                 object result = _inner.ExecuteScalar();
-                return result is long ? (object)Convert.ToInt32(result) : result;
+                return result is long ? Convert.ToInt32(result) : result;
             }
             catch (NpgsqlException e) when (SqlErrors.Number(e) != 0) { throw SqlErrors.Create(e, _connection == null ? null : _connection.DataSource); }
         }

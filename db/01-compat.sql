@@ -1,15 +1,15 @@
--- T-SQL compatibility prelude (SQL.md §2, D5-D14): what the program's SQL Server queries need on the
+-- T-SQL compatibility prelude: what the program's SQL Server queries need on the
 -- PostgreSQL side. Runs as the database owner; the citext extension is created in public beforehand
 -- by db/setup.sh (as superuser). No application tables here.
 
--- D5: every object lives in schema dbo; dbo. and [dbo]. prefixes then resolve as they are.
+-- Every object lives in schema dbo; dbo. and [dbo]. prefixes then resolve as they are.
 create schema if not exists dbo authorization current_user;
 do $$ begin
   execute format('alter database %I set search_path = dbo, pg_catalog, public', current_database());
 end $$;
 set search_path = dbo, pg_catalog, public;
 
--- D7: string concatenation with +. Resolves for text, varchar, citext and unknown literals;
+-- String concatenation with +. Resolves for text, varchar, citext and unknown literals;
 -- numeric + is untouched. NULL + 'x' is NULL, as in T-SQL.
 create or replace function dbo.tsql_concat(text, text) returns text
   language sql immutable as 'select $1 || $2';
@@ -21,19 +21,19 @@ do $$ begin
   end if;
 end $$;
 
--- D10: ISNULL(a, b).
+-- ISNULL(a, b).
 create or replace function dbo.isnull(anycompatible, anycompatible) returns anycompatible
   language sql immutable as 'select coalesce($1, $2)';
 
--- D11: LEN ignores trailing blanks.
+-- LEN ignores trailing blanks.
 create or replace function dbo.len(text) returns int
   language sql immutable strict as 'select length(rtrim($1))';
 
--- D12: CHARINDEX(find, in): 1-based position, 0 when absent.
+-- CHARINDEX(find, in): 1-based position, 0 when absent.
 create or replace function dbo.charindex(text, text) returns int
   language sql immutable strict as 'select strpos($2, $1)';
 
--- D14: DAY/MONTH/YEAR.
+-- DAY/MONTH/YEAR.
 create or replace function dbo.day(timestamp) returns int
   language sql immutable strict as 'select extract(day from $1)::int';
 create or replace function dbo.month(timestamp) returns int
@@ -41,7 +41,7 @@ create or replace function dbo.month(timestamp) returns int
 create or replace function dbo.year(timestamp) returns int
   language sql immutable strict as 'select extract(year from $1)::int';
 
--- D9: DATEADD/DATEDIFF/DATEPART; the translator turns the datepart keyword into a string (R6).
+-- DATEADD/DATEDIFF/DATEPART; the translator turns the datepart keyword into a string.
 create or replace function dbo.dateadd(part text, n int, d timestamp) returns timestamp
   language plpgsql immutable strict as $$
 begin
@@ -109,7 +109,7 @@ begin
   end case;
 end $$;
 
--- D8: CONVERT(varchar(n), v, style) arrives as convert_varchar(n, v, style) (R5).
+-- CONVERT(varchar(n), v, style) arrives as convert_varchar(n, v, style).
 create or replace function dbo.convert_varchar(len int, v timestamp, style int) returns text
   language plpgsql stable strict as $$
 declare fmt text;
@@ -125,7 +125,7 @@ begin
   return left(to_char(v, fmt), len);
 end $$;
 
--- D6: master..spt_values (R4 makes it master.spt_values) as a numbers table.
+-- master..spt_values (the translator makes it master.spt_values) as a numbers table.
 create schema if not exists master authorization current_user;
 create or replace view master.spt_values as
   select null::varchar(35) as name, g as number, 'P'::char(3) as type

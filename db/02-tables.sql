@@ -1,10 +1,10 @@
--- The program's base tables (SQL.md §1.1 and §1.5), except the security tables of 03-security.sql
+-- The program's base tables, except the security tables of 03-security.sql
 -- (AppUser, Resource, Permission, Group, UserGroup, Audit, Employee).
--- Names are unquoted and lower case (SQL.md D1/D3); the one exception is Tape."BrandName(BC)",
--- which the program always writes bracketed (D2). Types follow the SQL.md legend:
+-- Names are unquoted and lower case; the one exception is Tape."BrandName(BC)",
+-- which the program always writes bracketed. SQL Server's types become:
 --   uniqueidentifier -> uuid, nvarchar -> citext, int -> integer, smallint -> smallint,
---   bit -> smallint 0/1 (D20), decimal/money -> numeric(19,4), datetime -> timestamp, char(1).
--- Time-of-day columns (StartTime, EndTime, ...) are timestamp, not time (SQL.md §1.6).
+--   bit -> smallint 0/1, decimal/money -> numeric(19,4), datetime -> timestamp, char(1).
+-- Time-of-day columns (StartTime, EndTime, ...) are timestamp, not time.
 -- The seven tables read by the DT classes with SELECT * (AdType_Price, BlockGroup, BlockNames,
 -- Configuration, ContractType, Price, ProductCategory) keep the column order of their DT class:
 -- callers read those rows by index. New columns for them go at the end.
@@ -17,7 +17,7 @@ set search_path = dbo, public;
 -- Reference tables
 -- ---------------------------------------------------------------------------------------------
 
-create table dbo.chanel (                      -- (sic) TV channel; Code is matched case-insensitively (D25)
+create table dbo.chanel (                      -- (sic) TV channel; Code is matched case-insensitively
   id uuid primary key,
   code citext not null,
   name citext,
@@ -222,7 +222,7 @@ create table dbo.contractsection (             -- điều khoản hợp đồng
   maxbookvalue numeric(19,4),
   incomepolicy smallint default 0,             -- 0/1/2
   prioritypolicy integer default 0,            -- bit flags (resolvePolicy)
-  bookpolicy integer default 0,                -- ReportFilterFrm.7 tests = 2
+  bookpolicy integer default 0,                -- ReportFilterFrm tests = 2
   validfrom timestamp,
   validto timestamp,
   description citext

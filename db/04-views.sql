@@ -1,6 +1,6 @@
--- The four views the program's reports read (SQL.md §1.2). Column names are unquoted, so they
--- fold to lower case and match the program's mixed-case spellings (D3). Beyond the columns
--- SQL.md lists, each view carries a few more of its own prefix (SP_/S_/BS_, C_/CS_/Cus_/CG_,
+-- The four views the program's reports read. Column names are unquoted, so they
+-- fold to lower case and match the program's mixed-case spellings. Beyond the columns
+-- the program reads, each view carries a few more of its own prefix (SP_/S_/BS_, C_/CS_/Cus_/CG_,
 -- T_/AT_/STD_, B_/BN_/SB_/BG_); no extra column shares a name with another view's column, so
 -- unqualified references in the reports stay unambiguous.
 set search_path = dbo, public;

@@ -1,4 +1,4 @@
--- The program's own SQL functions (DESIGN.md, SQL.md §1.3).
+-- The program's own SQL functions.
 set search_path = dbo, public;
 
 -- Vietnamese weekday names: myWeekDay(date), mySmallIntWeekDay(Slot.WeekDay, 0 = Sunday).

@@ -1,7 +1,7 @@
 namespace Controls
 {
     /// <summary>
-    /// Holds the namespace Controls, which ReportFilterFrm.3 imports; nothing else is in it yet.
+    /// Holds the namespace Controls, which ReportFilterFrm.BlockAndContractQueries imports; nothing else is in it yet.
     /// </summary>
     internal static class NamespaceDoc
     {

@@ -1,7 +1,7 @@
 namespace TVAMS.Defs
 {
     /// <summary>
-    /// Holds the namespace TVAMS.Defs, which ReportFilterFrm.7 imports; nothing else is in it yet.
+    /// Holds the namespace TVAMS.Defs, which ReportFilterFrm.ViewAndPrint imports; nothing else is in it yet.
     /// </summary>
     internal static class NamespaceDoc
     {

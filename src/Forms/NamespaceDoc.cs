@@ -1,7 +1,7 @@
 namespace Forms
 {
     /// <summary>
-    /// Holds the namespace Forms, which ReportFilterFrm.3 imports; nothing else is in it yet.
+    /// Holds the namespace Forms, which ReportFilterFrm.BlockAndContractQueries imports; nothing else is in it yet.
     /// </summary>
     internal static class NamespaceDoc
     {

@@ -1,7 +1,7 @@
 namespace TVAMS.BusinessLogicalServices.Presenters
 {
     /// <summary>
-    /// Holds the namespace TVAMS.BusinessLogicalServices.Presenters, which ReportFilterFrm.5 imports; nothing else is in it yet.
+    /// Holds the namespace TVAMS.BusinessLogicalServices.Presenters, which ReportFilterFrm.DurationQueries imports; nothing else is in it yet.
     /// </summary>
     internal static class NamespaceDoc
     {

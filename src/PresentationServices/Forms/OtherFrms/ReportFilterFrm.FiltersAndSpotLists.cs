@@ -338,7 +338,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             // Any value before 1 Jan 1900, including DateTime.MinValue from an unchecked or
             // unselected filter, gives "(1 = 1)" so that bound is dropped. Otherwise the
             // standardized date is written in single quotes straight into the SQL text.
-            return (value < new DateTime(1900, 1, 1))
+            return (value < DateTimeUtil.MinDate)
                 ? "(1 = 1)"
                 : string.Format("{0} {1} '{2}'", field, op, DateTimeUtil.StandardizeDateTime(value));
         }

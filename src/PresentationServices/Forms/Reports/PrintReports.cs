@@ -242,7 +242,7 @@ namespace TVAMS.PresentationServices.Forms.Reports
         }
         private static string Paramenterized(string field, string op, DateTime value)
         {
-            if (value < new DateTime(1900, 1, 1))
+            if (value < DateTimeUtil.MinDate)
             {
                 return "(1 = 1)";
             }

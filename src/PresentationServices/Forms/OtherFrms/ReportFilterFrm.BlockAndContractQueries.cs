@@ -17,7 +17,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                string paramenter = string.Format(@"
+                return string.Format(@"
                     Select CONVERT(varchar(5), bn.StartTime, 14) + '-' + CONVERT(varchar(5), bn.EndTime, 14) [T/g PS]
             , sb.Name [CUT]
             , case when sl.ID is null then 0 else sb.MaxDuration end [TL Max]
@@ -44,8 +44,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                         ",
                         DBVar.EscByVarType(FromDate.AddDays(-1).ToString(), DBVar.Type.DBDateTime),
                         DBVar.EscByVarType(ToDate.AddDays(1).ToString(), DBVar.Type.DBDateTime));
-
-                return paramenter;
             }
         }
 
@@ -57,7 +55,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                string paramenter = string.Format(@"
+                return string.Format(@"
                     select *from  (Select CONVERT(varchar(5), bn.StartTime, 14) + '-' + CONVERT(varchar(5), bn.EndTime, 14) [T/g PS]
             , sb.Name [CUT]
             ,p.Name as [Price Name]--by jdoe
@@ -99,8 +97,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                         ",
                         DBVar.EscByVarType(FromDate.AddDays(-1).ToString(), DBVar.Type.DBDateTime),
                         DBVar.EscByVarType(ToDate.AddDays(1).ToString(), DBVar.Type.DBDateTime));
-
-                return paramenter;
             }
         }
         /// <summary>
@@ -181,7 +177,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                string sqry = "SELECT Contract.Code as [Tên], \r\n" +
+                return "SELECT Contract.Code as [Tên], \r\n" +
                                 "[dbo].[ToMoney](" + UserID + ", ContractSection.ID,ContractSection.Discount, 0) as [Chiết khấu],\r\n" +
                                 "[dbo].[ToMoney](" + UserID + ", ContractSection.ID,ContractSection.Value , 0) as [Giá trị điều khoản],\r\n" +
                                     "ContractType.Code as [Loại HĐ], Contract.Content as [Nội dung], \r\n" +
@@ -194,8 +190,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                                 Paramenterized("Contract.Code", "=", Contract) +
                                 " AND " +
                                 GetCustomersPara(ChooseType.Customer, "Customer.Code");
-
-                return sqry;
             }
         }
 
@@ -203,7 +197,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                return string.Format(" (1 = 1) ");
+                return " (1 = 1) ";
             }
         }
 

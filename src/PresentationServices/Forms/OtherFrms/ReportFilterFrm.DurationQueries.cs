@@ -287,7 +287,7 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
                 where b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}
                 group by bl.BN_Name, bl.B_Code, bl.SB_Name, b.SP_BookDate,bl.SB_MaxDuration, t.AT_Name,pd.Advertiser ,pd.BrandName, tp.[BrandName(BC)], pg.Description
                 ";
-            string query = string.Format(metric,
+            return string.Format(metric,
             GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
             Paramenterized("c.C_Code", "=", Contract),
             Paramenterized("c.CS_Code", "=", ContractSection),
@@ -300,7 +300,6 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
             Paramenterized("b.SP_BookDate", "<=", ToDate),
             GetCustomersPara(ChooseType.Block, "bl.B_Code"),
             CType);
-            return query;
         }
 
         public string ThoiLuong
@@ -365,7 +364,7 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
                             t.T_Name, t.T_Duration, t.P_Name, b.SP_Position, b.BS_Note, b.SP_Note, c.CS_CType, T_Campaign,AdType.Name,pd.Advertiser ,pd.BrandName, tp.[BrandName(BC)], pg.Description,b.SP_BroadcastTime
                         order by b.SP_BookDate, bl.BN_BroadcastTime,bl.SB_Order
                         ";
-                string query = string.Format(metric,
+                return string.Format(metric,
                 Paramenterized("c.C_Code", "=", Contract),
                 Paramenterized("c.CS_Code", "=", ContractSection),
                 Paramenterized("b.BS_Code", "=", BookSchedule),
@@ -378,7 +377,6 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
                 GetCustomersPara(ChooseType.Block, "bl.B_Code"),
                 GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
                 CType);
-                return query;
             }
         }
     }

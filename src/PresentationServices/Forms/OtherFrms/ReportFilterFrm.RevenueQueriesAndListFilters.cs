@@ -81,7 +81,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             t.P_ProductCategoryID, b.BS_Code, b.SP_BookDate, b.SP_Position, b.SP_Amount, b.SP_PriorityAmount, b.SP_GrossPriorityAmount,
                             b.SP_GrossAmount, b.SP_Note, t.AT_Name, cty.Name, cs.CType, c.CS_ID,pd.Advertiser, t.T_Campaign, cs.PriorityPolicy ,pd.BrandName, tp.[BrandName(BC)],b.SP_IsPriority,b.SpotFree, pg.Description,b.SP_BroadcastTime
                         ";
-                sql = String.Format(sql, GetCustomersPara(ChooseType.Customer, "c.Cus_Code"), Paramenterized("c.C_Code", "=", Contract),
+                return String.Format(sql, GetCustomersPara(ChooseType.Customer, "c.Cus_Code"), Paramenterized("c.C_Code", "=", Contract),
                     Paramenterized("c.CS_Code", "=", ContractSection),
                     Paramenterized("b.BS_Code", "=", BookSchedule),
                     Paramenterized("t.T_Code", "=", Tape),
@@ -92,7 +92,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     Paramenterized("b.SP_BookDate", "<=", ToDate),
                     GetCustomersPara(ChooseType.Block, "bl.B_Code"),
                     CType, UserID);
-                return sql;
             }
         }
         public string CPKT
@@ -144,7 +143,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                         where b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}
                         group by c.C_Code, bl.SB_Name, c.CS_Discount, c.CS_BonusDiscount, c.CS_PriorityDiscount, b.P_Discount, b.P_PriorityDiscount, t.T_Name, t.T_Code, b.SP_BookDate, b.SP_GrossPriorityAmount, b.SP_GrossAmount, c.CS_ID,pd.Advertiser, t.T_Campaign, tp.[BrandName(BC)],b.SP_IsPriority,b.SpotFree,pd.CPKT,pd.Thue,t_old.[Thành tiền]
                         ";
-                sql = String.Format(sql, GetCustomersPara(ChooseType.Customer, "c.Cus_Code"), Paramenterized("c.C_Code", "=", Contract),
+                return String.Format(sql, GetCustomersPara(ChooseType.Customer, "c.Cus_Code"), Paramenterized("c.C_Code", "=", Contract),
                     Paramenterized("c.CS_Code", "=", ContractSection),
                     Paramenterized("b.BS_Code", "=", BookSchedule),
                     Paramenterized("t.T_Code", "=", Tape),
@@ -155,7 +154,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     Paramenterized("b.SP_BookDate", "<=", ToDate),
                     GetCustomersPara(ChooseType.Block, "bl.B_Code"),
                     CType, UserID, Paramenterized("b.SP_BookDate", ">=", date1),Paramenterized("b.SP_BookDate", "<=", date2));
-                return sql;
             }
         }
         public string BangKeChiTietQCTH
@@ -191,7 +189,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             group by b.SP_BookDate, c.Cus_PrintedName, c.C_ID, c.C_Code, c.CS_Discount, c.CS_BonusDiscount, b.P_Discount, t.P_Name, t.T_Code, t.T_Duration, bl.BN_Name,
                             b.SP_Amount, SP_GrossAmount, b.P_Discount, b.SP_IsPriority, b.SP_PriorityAmount,c.CS_Code,c.CS_ID
                         ";
-                sql = String.Format(sql, GetCustomersPara(ChooseType.Customer, "c.Cus_Code"), Paramenterized("c.C_Code", "=", Contract),
+                return String.Format(sql, GetCustomersPara(ChooseType.Customer, "c.Cus_Code"), Paramenterized("c.C_Code", "=", Contract),
                     Paramenterized("c.CS_Code", "=", ContractSection),
                     Paramenterized("b.BS_Code", "=", BookSchedule),
                     Paramenterized("t.T_Code", "=", Tape),
@@ -202,7 +200,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     Paramenterized("b.SP_BookDate", "<=", ToDate),
                     GetCustomersPara(ChooseType.Block, "bl.B_Code"),
                     CType, UserID);
-                return sql;
             }
         }
         private string GetCustomersPara(ChooseType type, String name)

@@ -55,7 +55,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                         YEAR(b.SP_BookDate), dbo.myQuater(b.SP_BookDate),MONTH(b.SP_BookDate), dbo.myWeekDay(b.SP_BookDate), b.SP_BookDate, bl.B_Name,bl.BG_Name, bl.SB_Name, t.T_Name, t.p_Name, b.BS_Code, b.SP_Position, b.BS_Note, b.SP_Note,pd.Advertiser,tp.[BrandName(BC)]  ";
 
 
-                string viewSql = string.Format(viewSQLs,
+                return string.Format(viewSQLs,
                      GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
                     Paramenterized("c.C_Code", "=", Contract),
                     Paramenterized("c.CS_Code", "=", ContractSection),
@@ -68,7 +68,6 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                     GetCustomersPara(ChooseType.Block, "bl.B_Code"),
                     CType,
                     UserID);
-                return viewSql;
 
             }
         }

@@ -13,7 +13,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
 
         public DataSet GetBangTheoDoiTLPS()
         {
-            string from = string.Format(
+            string outerSelect = string.Format(
                 "select TLPS.Block as [Block], TLPS.BN_BroadcastTime as [BroadcastTime], TLPS.[MaxBlock] as [MaxBlock],"
                 + @"
         month( TLPS.SpotDate) as SpotDate,
@@ -115,7 +115,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         SUM(TLPS.pdate31) as pdate31
         ");
 
-            string inner_select = string.Format(
+            string innerSelect = string.Format(
             @"select 
         bl.B_Code as Block, bl.BN_BroadcastTime,
         case when day(bk.SP_BookDate) = 1 then 1.0*SUM(t.T_Duration)/60 else 0 end as date1, 
@@ -236,21 +236,21 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
             GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
             CType);
 
-            string metric = @"
+            string groupBy = @"
 group by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.Block, TLPS.BN_BroadcastTime, TLPS.[MaxBlock]
 order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
 
-            string query = String.Concat(from, " from (", inner_select, metric);
+            string query = String.Concat(outerSelect, " from (", innerSelect, groupBy);
 
-            DBAccess dt = DBAccess.CreateInstance();
+            DBAccess dbAccess = DBAccess.CreateInstance();
             DataSet ds = new DataSet();
-            dt.ExecuteQuery(query, out ds);
+            dbAccess.ExecuteQuery(query, out ds);
             return ds;
         }
 
         public string ThoiLuongTongHop()
         {
-            string metric =
+            string sql =
                 @"
                 select 
                 bl.BN_Name as [Block],
@@ -287,7 +287,7 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
                 where b.SP_Status in (0, 1, 4) AND {0} AND {1} AND {2} AND {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}
                 group by bl.BN_Name, bl.B_Code, bl.SB_Name, b.SP_BookDate,bl.SB_MaxDuration, t.AT_Name,pd.Advertiser ,pd.BrandName, tp.[BrandName(BC)], pg.Description
                 ";
-            return string.Format(metric,
+            return string.Format(sql,
             GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
             Paramenterized("c.C_Code", "=", Contract),
             Paramenterized("c.CS_Code", "=", ContractSection),
@@ -306,7 +306,7 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
         {
             get
             {
-                string metric =
+                string sql =
                         @"select
                             bl.BN_BroadcastTime as [T/g PS],
                             year(b.SP_BookDate) AS [Năm], 
@@ -364,7 +364,7 @@ order by year( TLPS.SpotDate), month( TLPS.SpotDate), TLPS.BN_BroadcastTime";
                             t.T_Name, t.T_Duration, t.P_Name, b.SP_Position, b.BS_Note, b.SP_Note, c.CS_CType, T_Campaign,AdType.Name,pd.Advertiser ,pd.BrandName, tp.[BrandName(BC)], pg.Description,b.SP_BroadcastTime
                         order by b.SP_BookDate, bl.BN_BroadcastTime,bl.SB_Order
                         ";
-                return string.Format(metric,
+                return string.Format(sql,
                 Paramenterized("c.C_Code", "=", Contract),
                 Paramenterized("c.CS_Code", "=", ContractSection),
                 Paramenterized("b.BS_Code", "=", BookSchedule),

@@ -227,7 +227,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         /// </summary>
         private IList<ReportName> _reports = new List<ReportName>();
 
-        private Point p = new Point(17, 19);
+        private Point _nextReportLocation = new Point(17, 19);
 
         /// <summary>
         /// Khỏi tạo form

@@ -14,7 +14,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                string viewSQLs = @"SELECT 
+                string viewSql = @"SELECT 
                     c.Cus_Name AS [Khách hàng], 
                     c.C_Code AS [Hợp đồng], 
                     c.CS_Code as [Điều khoản],   
@@ -55,7 +55,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                         YEAR(b.SP_BookDate), dbo.myQuater(b.SP_BookDate),MONTH(b.SP_BookDate), dbo.myWeekDay(b.SP_BookDate), b.SP_BookDate, bl.B_Name,bl.BG_Name, bl.SB_Name, t.T_Name, t.p_Name, b.BS_Code, b.SP_Position, b.BS_Note, b.SP_Note,pd.Advertiser,tp.[BrandName(BC)]  ";
 
 
-                return string.Format(viewSQLs,
+                return string.Format(viewSql,
                      GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
                     Paramenterized("c.C_Code", "=", Contract),
                     Paramenterized("c.CS_Code", "=", ContractSection),
@@ -110,16 +110,16 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             get
             {
-                string miDate = DateTimeUtil.StandardizeDateTime(FromDate);
+                string minDate = DateTimeUtil.StandardizeDateTime(FromDate);
                 if (FromDate == DateTime.MinValue)
                 {
-                    miDate = DateTimeUtil.MinDate.ToString();
+                    minDate = DateTimeUtil.MinDate.ToString();
                 }
 
-                string MaxDate = "";
+                string maxDate = "";
                 if (ToDate == DateTime.MinValue)
                 {
-                    MaxDate = DateTimeUtil.MinDate.ToString();
+                    maxDate = DateTimeUtil.MinDate.ToString();
                 }
                 string whereSql = string.Format(" WHERE b.SP_Status in (0, 1, 4) and {0} and {1} and {2} and {3} and {4} and {5} and {6} and {7} and {8} and {9} and {10} and {11}",
                     GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
@@ -144,14 +144,14 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                           + "FROM dbo.vwBooking b INNER JOIN dbo.vwContract c ON b.BS_ContractSectionID = c.CS_ID INNER JOIN dbo.vwBlock bl ON b.S_SubBlockID = bl.SB_ID and b.SP_BookDate between bl.BN_StartDate and bl.BN_EndDate inner join vwTape t on b.BS_TapeID = t.T_ID  "
                             + whereSql
                          + "GROUP BY b.SP_BookDate, c.C_SignSource, c.Cus_Name, c.C_ID,c.CS_ID, c.C_Code, c.CS_Code, c.CT_Name, c.CS_ExcludeValue, c.C_Content, c.CS_Value ";
-                return string.Format(viewSql, "'" + miDate + "'", GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
+                return string.Format(viewSql, "'" + minDate + "'", GetCustomersPara(ChooseType.Customer, "c.Cus_Code"),
                    Paramenterized("c.C_Code", "=", Contract),
-                    "'" + MaxDate + "'");
+                    "'" + maxDate + "'");
             }
         }
         public DataSet GetBangKeGRP()
         {
-            string viewSqb = @"
+            string viewSql = @"
 select cus.PrintedName as Cus_PrintedName, ct.Code as C_Code
 , t.Name as T_Name, p.Name as P_Name
 , YEAR(grp.BookMonth)as [Year], MONTH(grp.BookMonth) as [Month], t.Code as T_Code, t.Duration as T_Duration
@@ -198,7 +198,7 @@ group by YEAR(grp.BookMonth), MONTH(grp.BookMonth), e.Name, cus.PrintedName, ct.
 order by YEAR(grp.BookMonth), MONTH(grp.BookMonth), p.Name, t.Name, t.Duration, t.Code--, sp.ID";
 
 
-            string sql = string.Format(viewSqb,
+            string sql = string.Format(viewSql,
                 GetCustomersPara(ChooseType.Customer, "cus.Code"),
                     Paramenterized("ct.Code", "=", Contract),
                     Paramenterized("cs.Code", "=", ContractSection),
@@ -206,9 +206,9 @@ order by YEAR(grp.BookMonth), MONTH(grp.BookMonth), p.Name, t.Name, t.Duration, 
                     Paramenterized("p.Code", "=", Product),
                     Paramenterized("grp.BookMonth", ">=", FromDate),
                     Paramenterized("grp.BookMonth", "<=", ToDate));
-            DBAccess dbSecency = DBAccess.CreateInstance();
+            DBAccess dbAccess = DBAccess.CreateInstance();
             DataSet ds = new DataSet();
-            dbSecency.ExecuteQuery(sql, out ds);
+            dbAccess.ExecuteQuery(sql, out ds);
             return ds;
         }
         public DataSet GetTheoDoiDiscountGRP()
@@ -244,9 +244,9 @@ group by grp.Cus_PrintedName, grp.Cus_Address, grp.Cus_Phone, grp.Cus_Fax, grp.Y
                     Paramenterized("b.SP_BookDate", ">=", FromDate),
                     Paramenterized("b.SP_BookDate", "<=", ToDate),
                     GetCustomersPara(ChooseType.Block, "bl.B_Code"));
-            DBAccess dbSecency = DBAccess.CreateInstance();
+            DBAccess dbAccess = DBAccess.CreateInstance();
             DataSet ds = new DataSet();
-            dbSecency.ExecuteQuery(sql, out ds);
+            dbAccess.ExecuteQuery(sql, out ds);
             return ds;
         }
 

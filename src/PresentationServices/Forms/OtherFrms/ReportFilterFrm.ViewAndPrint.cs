@@ -316,7 +316,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             double Value = double.Parse(ds.Tables[0].Rows[0]["Value"].ToString());
                             // Counts against the working copy, so rows added or removed earlier in
                             // the pipeline change the share each row receives.
-                            int ContractSection = countCS(Table, ds.Tables[0].Rows[0]["Code"].ToString());
+                            int sectionRowCount = countCS(Table, ds.Tables[0].Rows[0]["Code"].ToString());
                             #region
                             DataSet dse = BonusDiscount(ds.Tables[0].Rows[0]["Code"].ToString());
                             // Only the first row of the bonus query is read. The query must return
@@ -341,7 +341,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             // 10,000,000 with a 10% bonus discount becomes 9,000,000, and three
                             // matching rows get 3,000,000 each. The count is at least 1, because
                             // the current row's own code is the one being matched.
-                            double kq = Value / ContractSection;
+                            double kq = Value / sectionRowCount;
                             Table.Rows[i]["Tổng cộng"] = kq;
                         }
                     }
@@ -358,45 +358,45 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         private DataSet CodeCS(DataTable tb, string code)
         {
             DataSet ds = new DataSet();
-            DataTable StreamTable = new DataTable();
-            StreamTable.Columns.Add("BookPolicy");
-            StreamTable.Columns.Add("Value");
-            StreamTable.Columns.Add("Code");
-            StreamTable.Columns.Add("BonusDiscount");
+            DataTable sectionTable = new DataTable();
+            sectionTable.Columns.Add("BookPolicy");
+            sectionTable.Columns.Add("Value");
+            sectionTable.Columns.Add("Code");
+            sectionTable.Columns.Add("BonusDiscount");
 
             for (int i = 0; i < tb.Rows.Count; i++)
             {
                 if (tb.Rows[i]["Code"].ToString() == code)
                 {
                     DataRow dr;
-                    dr = StreamTable.NewRow();
+                    dr = sectionTable.NewRow();
                     dr["BookPolicy"] = tb.Rows[i]["BookPolicy"];
                     dr["Value"] = tb.Rows[i]["Value"];
                     dr["Code"] = tb.Rows[i]["Code"];
                     dr["BonusDiscount"] = tb.Rows[i]["BonusDiscount"];
 
-                    StreamTable.Rows.Add(dr);
+                    sectionTable.Rows.Add(dr);
 
                 }
             }
 
 
-            ds.Tables.Add(StreamTable);
+            ds.Tables.Add(sectionTable);
             return ds;
 
 
         }
-        private int countCS(DataTable dsSC, string contractsection)
+        private int countCS(DataTable table, string contractsection)
         {
-            int Row = 0;
-            for (int i = 0; i < dsSC.Rows.Count; i++)
+            int count = 0;
+            for (int i = 0; i < table.Rows.Count; i++)
             {
-                if (contractsection == dsSC.Rows[i]["Điều khoản"].ToString())
+                if (contractsection == table.Rows[i]["Điều khoản"].ToString())
                 {
-                    Row = Row + 1;
+                    count = count + 1;
                 }
             }
-            return Row;
+            return count;
 
         }
 
@@ -781,8 +781,8 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
         {
             // Each call places the button at the current point and moves the point down 20 pixels,
             // so the call order decides the on-screen order.
-            rpt.Location = p;
-            p.Y = p.Y + 20;
+            rpt.Location = _nextReportLocation;
+            _nextReportLocation.Y = _nextReportLocation.Y + 20;
             rpt.Visible = true;
         }
 

@@ -341,8 +341,7 @@ namespace TVAMS.PresentationServices.Forms.OtherFrms
                             // 10,000,000 with a 10% bonus discount becomes 9,000,000, and three
                             // matching rows get 3,000,000 each. The count is at least 1, because
                             // the current row's own code is the one being matched.
-                            double kq = Value / sectionRowCount;
-                            Table.Rows[i]["Tổng cộng"] = kq;
+                            Table.Rows[i]["Tổng cộng"] = Value / sectionRowCount;
                         }
                     }
                 }

@@ -126,8 +126,8 @@ namespace TVAMS.PresentationServices.ViewObjects
             cusDTO.Name = cusModel.Name;
             cusDTO.Phone = cusModel.Phone;
             cusDTO.PrintedName = cusModel.PrintedName;
-            cusDTO.Status = (short)(cusModel.Status[0] - 48);
-            cusDTO.Kind = (short)(cusModel.Kind[0] - 48);
+            cusDTO.Status = (short)(cusModel.Status[0] - '0');
+            cusDTO.Kind = (short)(cusModel.Kind[0] - '0');
             cusDTO.TaxCode = cusModel.TaxCode;
             cusDTO.Fax = cusModel.Fax;
             cusDTO.Description = cusModel.Description;

@@ -141,7 +141,7 @@ namespace TVAMS.PresentationServices.ViewObjects
             dto.PriorityPercent = model.PriorityPercent;
             dto.PrioritySpot = model.PrioritySpot;
             dto.Description = model.Description;
-            dto.Status = (short)(model.Status[0] - 48);
+            dto.Status = (short)(model.Status[0] - '0');
             dto.Discount = model.Discount;
             dto.GoldenPercentBL = model.GoldenPercentBL;
             dto.PriorityPercentBL = model.PriorityPercentBL;
